@@ -1,0 +1,25 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class InitialSceneManager : MonoBehaviour {
+
+
+    void Awake() {
+        
+        StartCoroutine(LoadMenuScene());
+    }
+	/// <summary>
+	/// Waits one second, then loads the mode-select scene only when no MainStatic exists, because
+	/// MainStatic's own Awake already loads the default scene.
+	/// </summary>
+	private IEnumerator LoadMenuScene () {
+
+        yield return new WaitForSeconds(1);
+
+        if (MainStatic.instance == false)
+        {
+            SceneManager.LoadGame("SelectGameModeScene");
+        }
+	}
+}
