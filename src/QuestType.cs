@@ -115,6 +115,26 @@ public enum QuestType
     CoverDistanceWithSpecificNumberOfPassengers,
     CoverDistanceWithSpecificNumberOfPassengersOneGame,
 
+    FinishQuest,
+    Upgrade,
+    Wait,
+    CoverDistanceWithoutBrakeOneGame,
+    CoverDistanceWithoutGasOneGame,
+    CoverDistanceWithoutHornOneGame,
+    CoverDistanceWithoutAnythingOneGame,
+    CoverDistanceWithoutPickupAnyPassengers,
+    CrashOneGame,
+    CrashObstacleOneGame,
+    CrashObstacleAfterOneGame,
+    CrashBetweenOneGame,
+    CrashBeforeRedLightOneGame,
+    CrashNotToBlameOneGame,
+    PickUpVIPPassengerOneGame,
+    AvoidAmbulanceOneGame,
+    AvoidFireTruckOneGame,
+    FastPassAreasOneGame,
+    DontHornNearDontHornSignOneGame,
+
     /// <summary>
     /// Sentinel after the last real quest; its value equals the count of quests, so new kinds must
     /// go before it.

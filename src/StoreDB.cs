@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum Stores{CafeBazaar, Myket}
-
 public class StoreDB : MonoBehaviour {
 
 	public Stores store;

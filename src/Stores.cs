@@ -7,5 +7,6 @@ public enum Stores
 {
     CafeBazaar,
     IranApps ,
-    Steam
+    Steam,
+    Myket
 }

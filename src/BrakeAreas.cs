@@ -1,0 +1,6 @@
+public enum BrakeAreas
+{
+    DontStopSign,
+    SpeedBump,
+    Crosswalk
+}

@@ -1,0 +1,6 @@
+public enum CarSpeedState
+{
+    Normal,
+    Stopped,
+    InRush
+}

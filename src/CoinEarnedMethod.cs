@@ -1,0 +1,6 @@
+public enum CoinEarnedMethod
+{
+    InGame,
+    Quests,
+    Other
+}

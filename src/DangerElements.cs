@@ -1,0 +1,7 @@
+public enum DangerElements
+{
+    Ambulance,
+    FireEngine,
+    Thief,
+    Police
+}

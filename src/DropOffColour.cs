@@ -1,0 +1,7 @@
+public enum DropOffColour
+{
+    Null,
+    Green,
+    Yellow,
+    Red
+}

@@ -1,0 +1,6 @@
+public enum DropOffState
+{
+    Normal,
+    GetOff,
+    JumpOff
+}

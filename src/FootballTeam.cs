@@ -1,0 +1,5 @@
+public enum FootballTeam
+{
+    Esteghlal,
+    Persepolis
+}

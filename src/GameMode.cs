@@ -1,0 +1,6 @@
+public enum GameMode
+{
+    Normal,
+    Football,
+    Police
+}

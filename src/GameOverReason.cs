@@ -1,0 +1,8 @@
+public enum GameOverReason
+{
+    Debugging,
+    RunOutOfLives,
+    CrashObstacle,
+    CrashCar,
+    Police
+}

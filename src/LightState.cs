@@ -1,0 +1,5 @@
+public enum LightState
+{
+    Red,
+    Green
+}

@@ -1,0 +1,10 @@
+public enum OfferableObject
+{
+    Car,
+    Bumper,
+    Spoiler,
+    Tyre,
+    Driver,
+    Cassette,
+    Horn
+}

@@ -1,0 +1,6 @@
+public enum PassengerArrowColor
+{
+    Green,
+    Yellow,
+    Red
+}

@@ -1,0 +1,6 @@
+public enum PassengerCondition
+{
+    Young,
+    Old,
+    Normal
+}
