@@ -243,7 +243,7 @@ public class QuestManager : MonoBehaviour
 	void _GuessQuests(bool checkForCurrentQuests)
 	{
 		// find champoian rank index
-		int rank = PlayerInfo.Instance.PlayerLevel;
+		int rank = NickNameSettings.Instance.PlayerLevel;
 		int minScoreForCurrentRank = 0;
 		// Sums points of every nickname up to and including the current level; the level must be a
 		// valid nickname index.
