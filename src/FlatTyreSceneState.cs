@@ -1,4 +1,10 @@
 public enum FlatTyreSceneState
 {
-    Screws
+    JackUp,
+    Unscrew,
+    SpareTyre,
+    InsertScrews,
+    Screws,
+    JackDown,
+    Done
 }

@@ -1,0 +1,15 @@
+// Stands in for the Unity engine: UnityEngine.Material, known by its name.
+namespace UnityEngine
+{
+	public partial class Material : Object
+	{
+		public Material()
+		{
+		}
+
+		public Material(Material source)
+		{
+			name = source.name;
+		}
+	}
+}

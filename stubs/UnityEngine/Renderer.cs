@@ -1,0 +1,16 @@
+// Stands in for the Unity engine: UnityEngine.Renderer; nothing is drawn, the settings are kept.
+namespace UnityEngine
+{
+	public partial class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material sharedMaterial;
+		public int sortingOrder;
+
+		public Material material
+		{
+			get { return sharedMaterial; }
+			set { sharedMaterial = value; }
+		}
+	}
+}
