@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SideWalkObstaclesManager : ManagerBase 
+public class PavementManager : ManagerBase 
 {
 	public SideWalkObstacle[] obstacles;
 	public float minMeter;
@@ -63,6 +63,11 @@ public class SideWalkObstaclesManager : ManagerBase
 				nextObstacleMeter = GameManager.instance.distanceCovered + Random.Range (minMeter, maxMeter);
 			}
 		}
+	}
+
+	public void ResetNextMetre ()
+	{
+		nextObstacleMeter = GameManager.instance.distanceCovered + Random.Range (minMeter, maxMeter);
 	}
 
 	public void DeactivateAllObstacles ()
