@@ -32,6 +32,8 @@ public class BuyCoinMenu : MonoBehaviour
 
 	void InAppRequestDone (int index, bool successful)
 	{
+		if(successful)
+			MainStatic.instance.AddCoins(CoinsSettings.Instance.inAppCoins[index] + Mathf.RoundToInt(CoinsSettings.Instance.inAppCoins[index]*(BuyCoinMenu.coinsK-1f)), CoinEarnedMethod.Other);
 	}
 
 

@@ -61,34 +61,34 @@ public class CassettesManager : MonoBehaviour {
 	}
 
 	public void MyCarsTabOnClick(){
-		if(SoundManager.instance.currentMusic != SoundManager.MusicType.MyOwn){
+		if(SoundManager.instance.currentMusic != SoundManager.musicType.MyOwn){
 			SoundManager.instance.PlayMenuMusic();
 		}
-		SceneManager.LoadMarketScene(SceneManager.storeType.MyCars);
+		SceneManager.LoadMarketScene(SceneManager.myCarsSceneNumber);
 	}
 	public void RepairshopOnClick(){
-		if(SoundManager.instance.currentMusic != SoundManager.MusicType.MyOwn){
+		if(SoundManager.instance.currentMusic != SoundManager.musicType.MyOwn){
 			SoundManager.instance.PlayMenuMusic();
 		}
-		SceneManager.LoadMarketScene(SceneManager.storeType.Repairshop);
+		SceneManager.LoadMarketScene(SceneManager.repairsSceneNumber);
 	}
 	public void BuyCarsTabOnClick(){
-		if(SoundManager.instance.currentMusic != SoundManager.MusicType.MyOwn){
+		if(SoundManager.instance.currentMusic != SoundManager.musicType.MyOwn){
 			SoundManager.instance.PlayMenuMusic();
 		}
-		SceneManager.LoadMarketScene(SceneManager.storeType.Cars);
+		SceneManager.LoadMarketScene(SceneManager.buyCarsSceneNumber);
 	}
 	public void DriversTabOnClick(){
-		if(SoundManager.instance.currentMusic != SoundManager.MusicType.MyOwn){
+		if(SoundManager.instance.currentMusic != SoundManager.musicType.MyOwn){
 			SoundManager.instance.PlayMenuMusic();
 		}
-		SceneManager.LoadMarketScene(SceneManager.storeType.Drivers);
+		SceneManager.LoadMarketScene(SceneManager.driversSceneNumber);
 	}
 	public void HornsTabOnClick(){
-		if(SoundManager.instance.currentMusic != SoundManager.MusicType.MyOwn){
+		if(SoundManager.instance.currentMusic != SoundManager.musicType.MyOwn){
 			SoundManager.instance.PlayMenuMusic();
 		}
-		SceneManager.LoadMarketScene(SceneManager.storeType.Horns);
+		SceneManager.LoadMarketScene(SceneManager.hornsSceneNumber);
 	}
 
 

@@ -59,19 +59,19 @@ public class DriversManager : MonoBehaviour {
 	}
 
 	public void MyCarsTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.MyCars);
+		SceneManager.LoadMarketScene(SceneManager.myCarsSceneNumber);
 	}
 	public void RepairshopOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Repairshop);
+		SceneManager.LoadMarketScene(SceneManager.repairsSceneNumber);
 	}
 	public void BuyCarsTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Cars);
+		SceneManager.LoadMarketScene(SceneManager.buyCarsSceneNumber);
 	}
 	public void CassettesTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Cassettes);
+		SceneManager.LoadMarketScene(SceneManager.cassettesSceneNumber);
 	}
 	public void HornsTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Horns);
+		SceneManager.LoadMarketScene(SceneManager.hornsSceneNumber);
 	}
 
 	public void ShowDriver(int num){

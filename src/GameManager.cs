@@ -431,7 +431,10 @@ public class GameManager : MonoBehaviour
         MainStatic.instance.specialOfferManager.SetObjectToOffer();
 
         //Show Gameover Panel with a delay so the player may watch the crash animation
-        StartCoroutine(GameOverAfterFewSeconds(reason));
+        if (gameMode == GameMode.Football)
+            footballLeaderboardPanel.Activate();
+        else
+            StartCoroutine(GameOverAfterFewSeconds(reason));
     }
 
     IEnumerator GameOverAfterFewSeconds(GameOverReason reason)

@@ -58,19 +58,19 @@ public class HornsManager : MonoBehaviour {
 	}
 
 	public void MyCarsTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.MyCars);
+		SceneManager.LoadMarketScene(SceneManager.myCarsSceneNumber);
 	}
 	public void RepairshopOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Repairshop);
+		SceneManager.LoadMarketScene(SceneManager.repairsSceneNumber);
 	}
 	public void BuyCarsTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Cars);
+		SceneManager.LoadMarketScene(SceneManager.buyCarsSceneNumber);
 	}
 	public void DriversTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Drivers);
+		SceneManager.LoadMarketScene(SceneManager.driversSceneNumber);
 	}
 	public void CassettesTabOnClick(){
-		SceneManager.LoadMarketScene(SceneManager.storeType.Cassettes);
+		SceneManager.LoadMarketScene(SceneManager.cassettesSceneNumber);
 	}
 
 

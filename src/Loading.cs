@@ -95,7 +95,7 @@ public class Loading : MonoBehaviour {
     }
 
 
-    public void TurnOff(Action doneMtehod)
+    public void TurnOff(Action doneMtehod = null)
     {
         this.doneMtehod = doneMtehod;
 

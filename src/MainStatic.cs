@@ -338,6 +338,7 @@ public class MainStatic : MonoBehaviour
 
             // Marking the item collected keeps later calls with the same item out of this branch.
             FreeCoinsMenu.FreeCoinCollected(item);
+            instance.AddCoins(givingCoins, CoinEarnedMethod.Other);
             instance.moreCoinsMenu.Deactivate();
             instance.dialogue.OpenDialogue1Button(string.Empty, thankYouLine);
         }

@@ -209,7 +209,7 @@ public class SceneManager
 		}
 		else
 		{
-			switch (MainStatic.instance.specialOfferManager.currentOffer)
+			switch ((OfferableObject)MainStatic.instance.specialOfferManager.currentOffer)
 			{
 			case OfferableObject.Car:
 				LoadMarketScene(buyCarsSceneNumber);
