@@ -1,6 +1,6 @@
 public enum DropOffState
 {
     Normal,
-    GetOff,
+    GetOff = Normal,
     JumpOff
 }
