@@ -75,6 +75,9 @@ public class ParseLeaderboards : MonoBehaviour
 
 	public UnityEngine.UI.Text rankInfoText;
 
+	/// <summary>Address opened to check that the device is online.</summary>
+	public string connectionCheckUrl = "http://www.google.com";
+
 	[Header("Tabs")]
 	public GameObject scoreTab;
 	public GameObject passengerTab;
@@ -817,7 +820,7 @@ public class ParseLeaderboards : MonoBehaviour
 		try
 		{
 			using (var client = new WebClient())
-			using (client.OpenRead("http://www.google.com"))
+			using (client.OpenRead(connectionCheckUrl))
 			{
 				return true;
 			}

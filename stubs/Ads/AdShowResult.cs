@@ -1,0 +1,7 @@
+// Stands in for the ad SDK's AdShowResult (how an ad showing ended).
+public enum AdShowResult
+{
+	Failed,
+	Showed,
+	Installed
+}
