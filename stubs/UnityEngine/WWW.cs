@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.WWW, fetching an http(s) or file:// address on a background task.
+// Stands in for the Unity engine: UnityEngine.WWW, fetching an http(s) or file:// address. The fetch finishes
+// before the constructor returns, so what the game reads never depends on how fast the frames run.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -17,7 +18,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			Task.Run(() => Fetch(url));
+			Task.Run(() => Fetch(url)).Wait();
 		}
 
 		public string url { get; private set; }
