@@ -149,8 +149,8 @@ public static class GameData
 	}
 
 	// --- run --- (S3, game scenes): passengers and their blocks; the football tally rows the server holds
-	/// <summary>Who waits by the road: a passenger's blocks are the figures the pools copy (two per passenger, the
-	/// fans of each team in football). A block boards from its own lane; its figure walks to the door, then "GetOn".</summary>
+	/// <summary>Who waits by the road, each with the block PassengerGenerator copies into its pool (in football the fans
+	/// of each team). A block boards from its own lane: its figure walks to the taxi's door, then gets on.</summary>
 	static void Passengers(StoreDB db, Transform prefabs)
 	{
 		db.passengers = new[] {
@@ -177,6 +177,7 @@ public static class GameData
 		GameScenes.Box(block.gameObject, -1f, 1f, 0.14f);
 		GameObject figure = Build.Obj("Figure", block.transform);
 		block.characterHolder = figure.transform;
+		// The get-on clip raises AfterGetOnAnimation as it ends.
 		block.animator = Build.Anim(figure, ("GetOn", 0.5f, "AfterGetOnAnimation"));
 		figure.AddComponent<PassCharacter>().passProperties = block;
 		block.avatarHead = Build.Blank(name + "Head");

@@ -12,32 +12,32 @@ using UnityEngine.UI;
 
 public static class GameScenes
 {
-	public const int StartLane = 1;
+	const int StartLane = 1;
 
 	static GameManager gm;
 	static Transform prefabs;
 
 	[Scene("GameScene", 2)]
-	public static void Classic()
+	public static void GameScene()
 	{
 		Run(GameMode.Normal);
 	}
 
 	[Scene("GameSceneFootball", 11)]
-	public static void Football()
+	public static void GameSceneFootball()
 	{
 		Run(GameMode.Football);
 	}
 
 	[Scene("GameScenePolice", 13)]
-	public static void Police()
+	public static void GameScenePolice()
 	{
 		Run(GameMode.Police);
 	}
 
 	static void Run(GameMode mode)
 	{
-		// Made first, so that their Start (the team from the prefs) runs before the others read them.
+		// Made first, so that they are set up (the team read from the prefs) before the others read them.
 		if (mode == GameMode.Football) FootballManager();
 		if (mode == GameMode.Police)
 		{
@@ -48,6 +48,7 @@ public static class GameScenes
 
 		gm = Build.Add<GameManager>("GameManager");
 		gm.gameMode = mode;
+		// Live from the start: only a restart or resume sets it again.
 		gm.isAlive = true;
 		gm.lines = new Vector3[4];
 		for (int i = 0; i < 4; i++) gm.lines[i] = Lane(i);
@@ -70,11 +71,11 @@ public static class GameScenes
 		gm.cameraManager.cameraInfo = new CameraInfo { camera = camera, cameraTransform = camera.transform };
 
 		Player();
-		Canvas(mode);
-		Passengers();
+		Hud(mode);
+		Passengers(gm.hudManager.transform);
 		Road(mode);
 		Traffic();
-		People(mode);
+		Pedestrians(mode);
 		Backgrounds();
 	}
 
@@ -117,11 +118,11 @@ public static class GameScenes
 		horn.minHornTime = 0.3f;
 
 		CarProperties props = gm.carProperties = taxi.AddComponent<CarProperties>();
-		props.body = Renderer("Body", taxi.transform);
-		props.bumper = Renderer("Bumper", taxi.transform);
-		props.spoiler = Renderer("Spoiler", taxi.transform);
-		props.tyresR = Renderer("TyreR", taxi.transform);
-		props.tyresL = Renderer("TyreL", taxi.transform);
+		props.body = NewSprite("Body", taxi.transform);
+		props.bumper = NewSprite("Bumper", taxi.transform);
+		props.spoiler = NewSprite("Spoiler", taxi.transform);
+		props.tyresR = NewSprite("TyreR", taxi.transform);
+		props.tyresL = NewSprite("TyreL", taxi.transform);
 		car.tyresRTransform = props.tyresR.transform;
 		car.tyresLTransform = props.tyresL.transform;
 		props.emptySprite = Build.Blank("Empty");
@@ -135,7 +136,7 @@ public static class GameScenes
 
 		gm.arrow = Build.Add<PassengerArrow>("Arrow", taxi.transform);
 		gm.arrow.transform.localPosition = new Vector3(0f, 1.5f, 0f);
-		gm.arrow.arrow = Renderer("ArrowSprite", gm.arrow.transform);
+		gm.arrow.arrow = NewSprite("ArrowSprite", gm.arrow.transform);
 		gm.arrow.arrow.gameObject.SetActive(false);
 		gm.arrow.arrowSprites = Build.Sprites("Arrow", 3);
 		gm.arrow.emptySprite = Build.Blank("NoArrow");
@@ -143,13 +144,12 @@ public static class GameScenes
 
 	// ---------------------------------------------------------------- HUD, touch pad and panels
 
-	static void Canvas(GameMode mode)
+	static void Hud(GameMode mode)
 	{
 		RectTransform canvas = (RectTransform)Build.Obj("Canvas").transform;
 		canvas.sizeDelta = new Vector2(1920f, 1080f);
 		gm.canvasTransform = canvas;
 
-		// First in the canvas, so that the HUD's handlers made after it lie above it.
 		gm.touchpad = Build.Add<TouchPad>("TouchPad", canvas);
 		RectTransform pad = (RectTransform)gm.touchpad.transform;
 		pad.anchoredPosition = new Vector2(960f, 540f);
@@ -172,8 +172,8 @@ public static class GameScenes
 		hud.lightImage = Build.Img("Light", hud.trafficLight.transform);
 		hud.redLight = Build.Blank("RedLight");
 		hud.greenLight = Build.Blank("GreenLight");
-		hud.policePresent = Slider("PolicePresent", h);
-		hud.policeFineImage = Slider("PoliceFine", h);
+		hud.policePresent = NewSign("PolicePresent", h);
+		hud.policeFineImage = NewSign("PoliceFine", h);
 		hud.nearMissHolder = (RectTransform)Build.Obj("NearMiss", h).transform;
 		hud.nearMissAnimator = Build.Anim(hud.nearMissHolder.gameObject);
 		hud.nearMissText = Build.Label("Text", hud.nearMissHolder);
@@ -183,25 +183,6 @@ public static class GameScenes
 		hud.motCard = Build.Anim(Build.Obj("MotCard", h));
 		PropertyCard(hud.motCard.transform);
 
-		OnBoardPassengers onBoard = gm.onBoardPassengers = Build.Add<OnBoardPassengers>("Passengers");
-		onBoard.rewardHolder = (RectTransform)Build.Obj("Reward", h).transform;
-		onBoard.coinRewardText = Build.Label("Coins", onBoard.rewardHolder);
-		onBoard.coinRewardAnimator = Build.Anim(onBoard.coinRewardText.gameObject);
-		onBoard.colourCoinRewardText = Build.Label("ColourCoins", onBoard.rewardHolder);
-		onBoard.colourCoinRewardAnimator = Build.Anim(onBoard.colourCoinRewardText.gameObject);
-		onBoard.colourRewardDelay = 0.5f;
-		onBoard.passengerPicHolder = Build.Obj("Portraits", h).transform;
-		onBoard.picPosition = new Vector3(-300f, 450f, 0f);
-		onBoard.endPicPosition = new Vector3(0f, 450f, 0f);
-		onBoard.numberOfPicPositions = 6;
-		onBoard.greenReward = 20f;
-		onBoard.yellowReward = 10f;
-		onBoard.redReward = 5f;
-		Image portrait = Build.Img("Portrait", prefabs);
-		PassengerPicture picture = portrait.gameObject.AddComponent<PassengerPicture>();
-		picture.pic = Build.Img("Head", portrait.transform);
-		picture.metersLeftLabel = Build.Label("MetersLeft", portrait.transform);
-		onBoard.picPrefab = portrait.gameObject;
 
 		gm.lifeManager = Build.Add<LifeManager>("Lives", h);
 		gm.lifeManager.maxLives = 3;
@@ -210,7 +191,7 @@ public static class GameScenes
 		gm.lifeManager.lifeObjectPlus = Build.Obj("Plus", gm.lifeManager.transform);
 
 		gm.dangerIndicators = new System.Collections.Generic.List<DangerIndicator>();
-		for (int i = 0; i < 2; i++) gm.dangerIndicators.Add(Indicator("Danger" + i, h));
+		for (int i = 0; i < 2; i++) gm.dangerIndicators.Add(NewIndicator("Danger" + i, h));
 
 		TutorialManager tutorial = gm.tutorialManager = Build.Add<TutorialManager>("Tutorial", canvas);
 		tutorial.tutorialBlackScreen = Build.Obj("BlackScreen", tutorial.transform);
@@ -358,7 +339,7 @@ public static class GameScenes
 	}
 
 	/// <summary>A sign that slides in from above the screen and back.</summary>
-	static MoveInOut Slider(string name, Transform parent)
+	static MoveInOut NewSign(string name, Transform parent)
 	{
 		MoveInOut move = Build.Add<MoveInOut>(name, parent);
 		move.myRectTransform = (RectTransform)move.transform;
@@ -368,7 +349,7 @@ public static class GameScenes
 		return move;
 	}
 
-	static DangerIndicator Indicator(string name, Transform parent)
+	static DangerIndicator NewIndicator(string name, Transform parent)
 	{
 		DangerIndicator indicator = Build.Add<DangerIndicator>(name, parent, false);
 		indicator.myGameObject = indicator.gameObject;
@@ -387,12 +368,32 @@ public static class GameScenes
 
 	// ---------------------------------------------------------------- passengers, drop-offs, coins
 
-	static void Passengers()
+	/// <summary>OnBoardPassengers beside PassengerGenerator, its rewards and portraits on the HUD.</summary>
+	static void Passengers(Transform h)
 	{
-		GameObject holder = gm.onBoardPassengers.gameObject;
-		PassengerGenerator generator = gm.passengerGenerator = holder.AddComponent<PassengerGenerator>();
+		OnBoardPassengers onBoard = gm.onBoardPassengers = Build.Add<OnBoardPassengers>("Passengers");
+		onBoard.rewardHolder = (RectTransform)Build.Obj("Reward", h).transform;
+		onBoard.coinRewardText = Build.Label("Coins", onBoard.rewardHolder);
+		onBoard.coinRewardAnimator = Build.Anim(onBoard.coinRewardText.gameObject);
+		onBoard.colourCoinRewardText = Build.Label("ColourCoins", onBoard.rewardHolder);
+		onBoard.colourCoinRewardAnimator = Build.Anim(onBoard.colourCoinRewardText.gameObject);
+		onBoard.colourRewardDelay = 0.5f;
+		onBoard.passengerPicHolder = Build.Obj("Portraits", h).transform;
+		onBoard.picPosition = new Vector3(-300f, 450f, 0f);
+		onBoard.endPicPosition = new Vector3(0f, 450f, 0f);
+		onBoard.numberOfPicPositions = 6;
+		onBoard.greenReward = 20f;
+		onBoard.yellowReward = 10f;
+		onBoard.redReward = 5f;
+		Image portrait = Build.Img("Portrait", prefabs);
+		PassengerPicture picture = portrait.gameObject.AddComponent<PassengerPicture>();
+		picture.pic = Build.Img("Head", portrait.transform);
+		picture.metersLeftLabel = Build.Label("MetersLeft", portrait.transform);
+		onBoard.picPrefab = portrait.gameObject;
+
+		PassengerGenerator generator = gm.passengerGenerator = onBoard.gameObject.AddComponent<PassengerGenerator>();
 		generator.numberOfEachPassenger = 2;
-		generator.jumperParent = Build.Obj("Jumpers", holder.transform).transform;
+		generator.jumperParent = Build.Obj("Jumpers", onBoard.transform).transform;
 		generator.minMeter = 10f;
 		generator.maxMeter = 20f;
 
@@ -426,7 +427,7 @@ public static class GameScenes
 		coins.coins = new Coin[3];
 		for (int i = 0; i < 3; i++)
 		{
-			Coin coin = coins.coins[i] = Env<Coin>("Coin" + i, coins.transform, -0.3f, 0.3f, "Coin", 0f);
+			Coin coin = coins.coins[i] = NewEnv<Coin>("Coin" + i, coins.transform, -0.3f, 0.3f, "Coin", 0f);
 			coin.reward = 5;
 		}
 	}
@@ -440,12 +441,12 @@ public static class GameScenes
 		manager.minMeter = 30f;
 		manager.maxMeter = 50f;
 
-		ParkedCarObstacle parked = Obstacle<ParkedCarObstacle>("ParkedCar", o, ObstacleType.ParkedCar, false, -1f, 1f, -0.6f);
+		ParkedCarObstacle parked = NewObstacle<ParkedCarObstacle>("ParkedCar", o, ObstacleType.ParkedCar, false, -1f, 1f, -0.6f);
 		parked.damage = 20f;
-		Pit pit = Obstacle<Pit>("Pit", o, ObstacleType.Pit, true, -0.5f, 0.5f, -0.6f);
+		Pit pit = NewObstacle<Pit>("Pit", o, ObstacleType.Pit, true, -0.5f, 0.5f, -0.6f);
 		pit.damage = 5f;
 
-		SpeedBump bump = Obstacle<SpeedBump>("SpeedBump", o, ObstacleType.SpeedBump, true, -0.3f, 0.3f, float.NaN);
+		SpeedBump bump = NewObstacle<SpeedBump>("SpeedBump", o, ObstacleType.SpeedBump, true, -0.3f, 0.3f, float.NaN);
 		RoadBox(bump.gameObject, -0.3f, 0.3f, -0.78f);
 		// Fast over the bump, each physics step with the taxi's front on it (0 to 0.5 past its middle) hurts.
 		bump.bumpDamage = 2f;
@@ -454,23 +455,23 @@ public static class GameScenes
 		bump.lane0Right = bump.lane1Right = bump.lane2Right = bump.lane3Right = 0.5f;
 
 		// Crossings pay when the taxi stops with its front up to 2 units before them, so their boxes reach back.
-		ZebraCrossing zebra = Obstacle<ZebraCrossing>("ZebraCrossing", o, ObstacleType.ZebraCrossing, true, -3f, 0.75f, float.NaN);
+		ZebraCrossing zebra = NewObstacle<ZebraCrossing>("ZebraCrossing", o, ObstacleType.ZebraCrossing, true, -3f, 0.75f, float.NaN);
 		Crossing(zebra);
 		zebra.reward = 10;
-		Crossroads crossroads = Obstacle<Crossroads>("Crossroads", o, ObstacleType.Crossroads, true, -3f, 0.75f, float.NaN);
+		Crossroads crossroads = NewObstacle<Crossroads>("Crossroads", o, ObstacleType.Crossroads, true, -3f, 0.75f, float.NaN);
 		Crossing(crossroads);
 		crossroads.reward = 10;
 		crossroads.lightChangeTime = 3f;
 
 		// Signs stand above the road: nothing touches them; they rule while they are in sight.
-		NoHonkingSign noHonking = Obstacle<NoHonkingSign>("NoHonkingSign", o, ObstacleType.Null, true, -0.5f, 0.5f, float.NaN);
-		NoStoppingSign noStopping = Obstacle<NoStoppingSign>("NoStoppingSign", o, ObstacleType.NoStoppingSign, true, -0.5f, 0.5f, float.NaN);
+		NoHonkingSign noHonking = NewObstacle<NoHonkingSign>("NoHonkingSign", o, ObstacleType.Null, true, -0.5f, 0.5f, float.NaN);
+		NoStoppingSign noStopping = NewObstacle<NoStoppingSign>("NoStoppingSign", o, ObstacleType.NoStoppingSign, true, -0.5f, 0.5f, float.NaN);
 
-		Police police = gm.police = Obstacle<Police>("Police", o, ObstacleType.Police, false, -1f, 1f, -0.05f);
+		Police police = gm.police = NewObstacle<Police>("Police", o, ObstacleType.Police, false, -1f, 1f, -0.05f);
 		police.damage = 10f;
 		police.tyresRTransform = Build.Obj("TyreR", police.transform).transform;
 		police.tyresLTransform = Build.Obj("TyreL", police.transform).transform;
-		police.sirenLight = Renderer("Siren", police.transform);
+		police.sirenLight = NewSprite("Siren", police.transform);
 		police.chasingAddSpeed = 3f;
 		police.escapeMeter = 15f;
 		police.checkForPlayerDistance = 3f;
@@ -479,7 +480,7 @@ public static class GameScenes
 
 		if (mode == GameMode.Police)
 		{
-			SuspiciousCar suspect = StreetCar<SuspiciousCar>("SuspiciousCar", o, ObstacleType.SuspiciousCar);
+			SuspiciousCar suspect = NewCar<SuspiciousCar>("SuspiciousCar", o, ObstacleType.SuspiciousCar);
 			suspect.guiltyChance = 0.5f;
 			suspect.reward = 30;
 			suspect.guiltySign = Build.Obj("GuiltySign", suspect.transform);
@@ -497,7 +498,7 @@ public static class GameScenes
 		pavement.obstacles = new SideWalkObstacle[2];
 		for (int i = 0; i < 2; i++)
 		{
-			pavement.obstacles[i] = Obstacle<SideWalkObstacle>("Bench" + i, pavement.transform, ObstacleType.Null, true, -0.5f, 0.5f, float.NaN);
+			pavement.obstacles[i] = NewObstacle<SideWalkObstacle>("Bench" + i, pavement.transform, ObstacleType.Null, true, -0.5f, 0.5f, float.NaN);
 			pavement.obstacles[i].justForShow = true;
 		}
 		gm.pavementManagers = new[] { pavement };
@@ -522,9 +523,9 @@ public static class GameScenes
 		StreetCarsManager traffic = gm.carsManager = Build.Add<StreetCarsManager>("Traffic");
 		traffic.poolTransform = traffic.transform;
 		traffic.carsCount = 2;
-		traffic.carPrefabs = new[] { StreetCar<StreetCar>("Peykan", prefabs, ObstacleType.Car).gameObject, StreetCar<StreetCar>("Pride", prefabs, ObstacleType.Car).gameObject };
-		traffic.ambulance = Rescue("Ambulance", traffic.transform, ObstacleType.Ambulance);
-		traffic.fireEngine = Rescue("FireEngine", traffic.transform, ObstacleType.FireEngine);
+		traffic.carPrefabs = new[] { NewCar<StreetCar>("Peykan", prefabs, ObstacleType.Car).gameObject, NewCar<StreetCar>("Pride", prefabs, ObstacleType.Car).gameObject };
+		traffic.ambulance = NewRescue("Ambulance", traffic.transform, ObstacleType.Ambulance);
+		traffic.fireEngine = NewRescue("FireEngine", traffic.transform, ObstacleType.FireEngine);
 		traffic.rescueVehicleMinTime = 30f;
 		traffic.rescueVehicleChance = 0.3f;
 		traffic.carCheckForObstacleMeter = 3f;
@@ -535,9 +536,9 @@ public static class GameScenes
 	}
 
 	/// <summary>A car driving on at 3 units a second, slower than the taxi: it is met from behind.</summary>
-	static T StreetCar<T>(string name, Transform parent, ObstacleType type) where T : StreetCar
+	static T NewCar<T>(string name, Transform parent, ObstacleType type) where T : StreetCar
 	{
-		T car = Obstacle<T>(name, parent, type, false, -1f, 1f, -0.25f);
+		T car = NewObstacle<T>(name, parent, type, false, -1f, 1f, -0.25f);
 		car.damage = 10f;
 		car.speed = 3f;
 		car.minStoppingTime = 0.5f;
@@ -547,9 +548,9 @@ public static class GameScenes
 		return car;
 	}
 
-	static RescueVehicle Rescue(string name, Transform parent, ObstacleType type)
+	static RescueVehicle NewRescue(string name, Transform parent, ObstacleType type)
 	{
-		RescueVehicle vehicle = Obstacle<RescueVehicle>(name, parent, type, false, -1.2f, 1.2f, -0.25f);
+		RescueVehicle vehicle = NewObstacle<RescueVehicle>(name, parent, type, false, -1.2f, 1.2f, -0.25f);
 		vehicle.damage = 20f;
 		vehicle.speed = 8f;
 		vehicle.speedCoefficient = 1f;
@@ -560,17 +561,17 @@ public static class GameScenes
 
 	// ---------------------------------------------------------------- pedestrians and the thief
 
-	static void People(GameMode mode)
+	static void Pedestrians(GameMode mode)
 	{
 		PeopleManager manager = gm.peopleManager = Build.Add<PeopleManager>("People");
 		Transform p = manager.transform;
 		manager.minClassicMeter = manager.minFootballMeter = 15f;
 		manager.maxClassicMeter = manager.maxFootballMeter = 30f;
 		manager.thiefComeChance = 0.5f;
-		manager.people = new[] { Walker("Paperboy", p, PeopleType.Paperboy), Walker("OldMan", p, PeopleType.Oldman), Walker("Policeman", p, PeopleType.Policeman) };
-		manager.footballPeople = mode == GameMode.Football ? new[] { Walker("EsteghlalFan", p, PeopleType.Paperboy), Walker("PersepolisFan", p, PeopleType.Begger) } : new People[0];
-		manager.begger = Walker("Begger", p, PeopleType.Begger);
-		manager.hajiFirooz = Walker("HajiFirooz", p, PeopleType.HajiFirooz);
+		manager.people = new[] { NewWalker("Paperboy", p, PeopleType.Paperboy), NewWalker("OldMan", p, PeopleType.Oldman), NewWalker("Policeman", p, PeopleType.Policeman) };
+		manager.footballPeople = mode == GameMode.Football ? new[] { NewWalker("EsteghlalFan", p, PeopleType.Paperboy), NewWalker("PersepolisFan", p, PeopleType.Begger) } : new People[0];
+		manager.begger = NewWalker("Begger", p, PeopleType.Begger);
+		manager.hajiFirooz = NewWalker("HajiFirooz", p, PeopleType.HajiFirooz);
 
 		Thief thief = manager.thief = Build.Add<Thief>("Thief", p);
 		thief.myGameObject = thief.gameObject;
@@ -584,9 +585,9 @@ public static class GameScenes
 	}
 
 	/// <summary>A pedestrian walking along its lane at 1 unit a second.</summary>
-	static People Walker(string name, Transform parent, PeopleType type)
+	static People NewWalker(string name, Transform parent, PeopleType type)
 	{
-		People person = Env<People>(name, parent, -0.3f, 0.3f, "People", 0f);
+		People person = NewEnv<People>(name, parent, -0.3f, 0.3f, "People", 0f);
 		person.passengerName = name;
 		person.type = type;
 		person.speed = 1f;
@@ -618,25 +619,22 @@ public static class GameScenes
 
 	// ---------------------------------------------------------------- parts
 
-	static T Env<T>(string name, Transform parent, float left, float right, string tag, float dy) where T : EnvironmentObject
+	static T NewEnv<T>(string name, Transform parent, float left, float right, string tag, float dy) where T : EnvironmentObject
 	{
 		T e = Build.Add<T>(name, parent);
 		e.myGameObject = e.gameObject;
 		e.myTransform = e.transform;
 		e.leftX = left;
 		e.rightX = right;
-		if (tag != null)
-		{
-			e.gameObject.tag = tag;
-			if (!float.IsNaN(dy)) Box(e.gameObject, left, right, dy);
-		}
+		e.gameObject.tag = tag;
+		if (!float.IsNaN(dy)) Box(e.gameObject, left, right, dy);
 		return e;
 	}
 
 	/// <summary>An obstacle; <paramref name="dy"/> is the height its SetPosition gives it over its lane (NaN: no box).</summary>
-	static T Obstacle<T>(string name, Transform parent, ObstacleType type, bool breakable, float left, float right, float dy) where T : Obstacle
+	static T NewObstacle<T>(string name, Transform parent, ObstacleType type, bool breakable, float left, float right, float dy) where T : Obstacle
 	{
-		T obstacle = Env<T>(name, parent, left, right, "Obstacle", dy);
+		T obstacle = NewEnv<T>(name, parent, left, right, "Obstacle", dy);
 		obstacle.type = type;
 		obstacle.breakable = breakable;
 		return obstacle;
@@ -663,7 +661,7 @@ public static class GameScenes
 		return box;
 	}
 
-	static SpriteRenderer Renderer(string name, Transform parent)
+	static SpriteRenderer NewSprite(string name, Transform parent)
 	{
 		return Build.Add<SpriteRenderer>(name, parent);
 	}

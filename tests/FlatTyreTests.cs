@@ -52,6 +52,11 @@ public class FlatTyreTests
 		float time = PlayerPrefs.GetFloat("stattyrereplacetime");
 		Assert.InRange(time, 5f, 15f);
 		Assert.Equal(time, MainStatic.instance.statsManager.GetTyreReplaceTime());
+
+		// The time goes to the tyre board.
+		SceneManager.LoadScene("MenuScene");
+		string board = Harness.Run("wait 2", "tap UIManager.LeaderboardButtonOnClick", "wait 1", "tap ParseLeaderboards.TyresTabOnClick", "screen");
+		Assert.Contains("Tyres/MyCard/Score: " + time, board);
 		Harness.NoGameExceptions();
 	}
 

@@ -18,8 +18,8 @@ public class RunTests
 		PlayerPrefs.SetInt("istutorial", 0);
 		if (returning != null) returning();
 		Harness.Run("tap UIManager.StartButtonOnClick", mode == "Football" ? "tap TeamSelectPanel.EsteghlalOnClick" : "wait 0", "wait 2");
-		if (switchOn) Hold("TurnOn", 1.1f);
-		if (switchOn) Harness.Run("wait 1");
+		// Held past turnOnTime (1 s) the button gives way to the pedals, so there is nothing to let go of; then 1 s to speed.
+		if (switchOn) Harness.Run("tap PlayerMoveForward.TurnOnButtonDown", "wait 2.1");
 		return Game;
 	}
 
@@ -76,6 +76,22 @@ public class RunTests
 		return block;
 	}
 
+	/// <summary>Waits for the passenger's drop-off point to come up ahead and takes its lane.</summary>
+	static DropOffPoint NextDropOff()
+	{
+		DropOffPoint point = Game.dropOffGenerator.nextDropOffPoints[0];
+		while (!point.gameObject.activeSelf) Harness.Run("wait 0.1");
+		ToLane(Mathf.RoundToInt(-point.myTransform.position.y));
+		return point;
+	}
+
+	/// <summary>Runs into a parked car in the taxi's lane and waits out the crash.</summary>
+	static void Crash()
+	{
+		Place(Obstacle<ParkedCarObstacle>(), 3f, Game.playerMoveLines.currentLane);
+		Harness.Run("wait 2");
+	}
+
 	static T Obstacle<T>() where T : Obstacle
 	{
 		return Game.obstacleManager.obstacles.OfType<T>().First();
@@ -96,7 +112,7 @@ public class RunTests
 		Hold("TurnOn", 0.5f);
 		Assert.True(Car.carOff);
 
-		Hold("TurnOn", 1.1f);
+		Harness.Run("tap PlayerMoveForward.TurnOnButtonDown", "wait 1.1");
 		Assert.False(Car.carOff);
 		Assert.True(Car.accelerateButton.gameObject.activeInHierarchy && !Car.turnOnButton.gameObject.activeInHierarchy);
 		Harness.Run("wait 1");
@@ -113,7 +129,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void Job22_SwipesChangeLane_AndPassingCloseIsANearMiss()
+	public void Job22_SwipesChangeLane_PassingCloseIsANearMiss_BetweenTwoALayi()
 	{
 		StartRun();
 		Quiet();
@@ -134,6 +150,16 @@ public class RunTests
 		Assert.Equal("ﻰﻳﻮﻣ", Game.hudManager.nearMissText.text);
 		Assert.Equal(coins + Game.playerCollision.nearMissReward, Coins);
 		Assert.Equal(1, MainStatic.instance.statsManager.GetNearMisses());
+
+		// Out between two: one close ahead in the lane left, one just behind in the lane beyond, is a layi.
+		Obstacle<ParkedCarObstacle>().Deactivate();
+		Place(Obstacle<ParkedCarObstacle>(), 1.5f, 1);
+		Place(Obstacle<Pit>(), -3.3f, 2);
+		Swipe(100);
+		Harness.Run("wait 0.5");
+		Assert.Equal(Game.scoreManager.nearMissScore + Game.scoreManager.layiScore, Game.scoreManager.GetScore());
+		Assert.Equal("ﻰﻳﺎﻟ", Game.hudManager.nearMissText.text);
+		Assert.Equal(1, MainStatic.instance.statsManager.GetLayis());
 		Harness.NoGameExceptions();
 	}
 
@@ -159,10 +185,7 @@ public class RunTests
 		StartRun();
 		Quiet();
 		Board();
-		DropOffPoint point = Game.dropOffGenerator.nextDropOffPoints[0];
-		while (!point.gameObject.activeSelf) Harness.Run("wait 0.1");
-		int lane = Mathf.RoundToInt(-point.myTransform.position.y);
-		ToLane(lane);
+		DropOffPoint point = NextDropOff();
 		int coins = Coins;
 		StopAt(point.myTransform.position.x);
 		Harness.Run("wait 1");
@@ -199,6 +222,7 @@ public class RunTests
 	{
 		StartRun();
 		Quiet();
+		// Every car gives way (each rolls its will as it first comes on the road).
 		Game.horn.hornCarRushChance = 1f;
 		Game.carsManager.Enable();
 		while (!Game.obstacleManager.activeObstacles.Any(o => o.type == ObstacleType.Car)) Harness.Run("wait 0.1");
@@ -246,7 +270,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void Obstacles_BumpsHurtOnlyFast_CrossingsPayAStop_PitsAndCoins()
+	public void Obstacles_BumpsHurtOnlyFast_CrossingsPayAStop_SignsPitsAndCoins()
 	{
 		StartRun();
 		Quiet();
@@ -288,6 +312,12 @@ public class RunTests
 		Assert.True(Game.isAlive);
 		Assert.Equal(oil - props.motorReduceAmount, props.propertyCurrent[(int)PlayerProperty.Oil]);
 
+		NoStoppingSign sign = Place(Obstacle<NoStoppingSign>(), 5f, lane);
+		Harness.Run("wait 0.1");
+		Assert.Equal(GameState.NoStopping, Game.gameState);
+		sign.Deactivate();
+		Assert.Equal(GameState.Normal, Game.gameState);
+
 		coins = Coins;
 		Coin coin = Place(Game.coinManager.coins[0], 2f, lane);
 		Harness.Run("wait 1");
@@ -295,15 +325,14 @@ public class RunTests
 		Assert.False(coin.IsActive);
 		Harness.NoGameExceptions();
 	}
+
 	[Fact]
 	public void DropOff_DrivingThroughMakesThePassengerJumpOffUnpaid()
 	{
 		StartRun();
 		Quiet();
 		Board();
-		DropOffPoint point = Game.dropOffGenerator.nextDropOffPoints[0];
-		while (!point.gameObject.activeSelf) Harness.Run("wait 0.1");
-		ToLane(Mathf.RoundToInt(-point.myTransform.position.y));
+		DropOffPoint point = NextDropOff();
 		int coins = Coins;
 		DriveTo(point.myTransform.position.x + 6f);
 		Assert.Equal(0, Game.onBoardPassengers.NumberOfPassengers);
@@ -428,6 +457,7 @@ public class RunTests
 		Assert.Equal(Game.scoreManager.catchThiefScore, Game.scoreManager.GetScore());
 		Harness.NoGameExceptions();
 	}
+
 	[Fact]
 	public void Job30_TyresWearWithTheRoad_TheHudRepairsThem_AndLivesRunOut()
 	{
@@ -494,11 +524,11 @@ public class RunTests
 	{
 		StartRun();
 		Quiet();
-		Place(Obstacle<ParkedCarObstacle>(), 3f, Game.playerMoveLines.currentLane);
-		Harness.Run("wait 2");
+		Crash();
 		Assert.True(Game.gameOverPanel.gameObject.activeSelf);
 		Assert.Equal("0", Game.hudManager.goScoreLabel.text);
 		Assert.Equal(Coins.ToString(), Game.hudManager.goCoinLabel.text);
+		Assert.StartsWith("ﻪﻜﺳ ", Game.gameOverPanel.GetComponent<GameOverPanel>().offerPrice.text);
 
 		Harness.Run("tap GameManager.RestartButtonOnClick", "wait 1", "tap CommentPanel.CloseButtonOnClick", "wait 1");
 		Assert.False(Game.gameOverPanel.gameObject.activeSelf);
@@ -506,8 +536,8 @@ public class RunTests
 		Assert.InRange(X, 0f, 6f);
 		Assert.Empty(Game.obstacleManager.activeObstacles);
 
-		Place(Obstacle<ParkedCarObstacle>(), 3f, Game.playerMoveLines.currentLane);
-		Harness.Run("wait 2", "tap GameManager.MenuButtonOnClick", "wait 2");
+		Crash();
+		Harness.Run("tap GameManager.MenuButtonOnClick", "wait 2");
 		Assert.Equal("MenuScene", Application.loadedLevelName);
 		Harness.NoGameExceptions();
 	}
@@ -518,15 +548,12 @@ public class RunTests
 		StartRun();
 		Quiet();
 		Board();
-		DropOffPoint point = Game.dropOffGenerator.nextDropOffPoints[0];
-		while (!point.gameObject.activeSelf) Harness.Run("wait 0.1");
-		ToLane(Mathf.RoundToInt(-point.myTransform.position.y));
+		DropOffPoint point = NextDropOff();
 		StopAt(point.myTransform.position.x);
 		Harness.Run("tap PlayerMoveForward.BrakeButtonUp", "wait 1");
 		Assert.True(QuestManager.Instance.HasCompletedQuest());
 
-		Place(Obstacle<ParkedCarObstacle>(), 3f, Game.playerMoveLines.currentLane);
-		Harness.Run("wait 2");
+		Crash();
 		Assert.True(Game.questCompleteSection.gameObject.activeSelf);
 		Assert.False(Game.gameOverPanel.gameObject.activeSelf);
 		Harness.Run("wait 10", "tap QuestCompleteSection.NextButton_Click");
@@ -561,8 +588,8 @@ public class RunTests
 		}
 		Assert.Equal(fans, Game.onBoardPassengers.footballPassInOneGo);
 
-		Place(Obstacle<ParkedCarObstacle>(), 3f, Game.playerMoveLines.currentLane);
-		Harness.Run("wait 3");
+		Crash();
+		Harness.Run("wait 1");
 		Assert.True(Game.footballLeaderboardPanel.gameObject.activeSelf);
 		Parse.ParseObject row = Parse.ParseObject.GetQuery("FootballResult").WhereEqualTo("Team", "Esteghlal").FindAsync().Result.Single();
 		Assert.Equal(fans, row.Get<int>("Passengers"));
