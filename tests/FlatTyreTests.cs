@@ -1,4 +1,4 @@
-// Job 36: the flat-tyre minigame, reached through the game's own SceneManager.LoadScene and played by touch.
+// Job 36: the flat-tyre minigame, loaded by the start by its name (nothing in the game opens it) and played by touch.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -22,12 +22,11 @@ public class FlatTyreTests
 		return Harness.Run(script.Split('|').SelectMany(s => s == "w" ? new[] { "wait 0.5" } : new[] { "touch " + s, "wait 0.1" }).ToArray());
 	}
 
-	/// <summary>A named player in the menu opens the flat-tyre scene the way the game loads a scene.</summary>
+	/// <summary>A named player in the menu has the start load the flat-tyre scene by its name.</summary>
 	static void Open()
 	{
 		Harness.ToMenu();
-		SceneManager.LoadScene("FlatTyreScene");
-		Harness.Run("wait 1");
+		Harness.Run("load FlatTyreScene", "wait 1");
 		Assert.Equal("FlatTyreScene", Application.loadedLevelName);
 		Assert.Equal(FlatTyreSceneState.JackUp, Scene.State);
 	}
@@ -54,8 +53,7 @@ public class FlatTyreTests
 		Assert.Equal(time, MainStatic.instance.statsManager.GetTyreReplaceTime());
 
 		// The time goes to the tyre board.
-		SceneManager.LoadScene("MenuScene");
-		string board = Harness.Run("wait 2", "tap UIManager.LeaderboardButtonOnClick", "wait 1", "tap ParseLeaderboards.TyresTabOnClick", "screen");
+		string board = Harness.Run("load MenuScene", "wait 2", "tap UIManager.LeaderboardButtonOnClick", "wait 1", "tap ParseLeaderboards.TyresTabOnClick", "screen");
 		Assert.Contains("Tyres/MyCard/Score: " + time, board);
 		Harness.NoGameExceptions();
 	}
