@@ -43,8 +43,9 @@ public class BackgroundUnequalLayer : MonoBehaviour
 
 		while (endX < bounds.xMax && waitingTiles.Count > 0)
 		{
-			int tile = waitingTiles[0];
-			waitingTiles.RemoveAt(0);
+			int pick = PickTile(waitingTiles.Count);
+			int tile = waitingTiles[pick];
+			waitingTiles.RemoveAt(pick);
 
 			Vector3 position = tiles[tile].position;
 			position.x = endX;
@@ -52,5 +53,13 @@ public class BackgroundUnequalLayer : MonoBehaviour
 			endX += tileWidths[tile];
 			laidTiles.Add(tile);
 		}
+	}
+
+	/// <summary>
+	/// Which of the waiting tiles is laid next: the first, so the order repeats.
+	/// </summary>
+	protected virtual int PickTile(int waitingCount)
+	{
+		return 0;
 	}
 }

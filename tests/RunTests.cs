@@ -30,7 +30,7 @@ public class RunTests
 			m.Disable();
 	}
 
-	static string Hold(string pedal, float seconds)
+	internal static string Hold(string pedal, float seconds)
 	{
 		return Harness.Run("tap PlayerMoveForward." + pedal + "ButtonDown", "wait " + seconds, "tap PlayerMoveForward." + pedal + "ButtonUp");
 	}
@@ -40,7 +40,7 @@ public class RunTests
 		Harness.Run("touch down 960 540", "touch move 960 " + (540 + dy), "touch up 960 " + (540 + dy), "wait 0.3");
 	}
 
-	static void ToLane(int lane)
+	internal static void ToLane(int lane)
 	{
 		while (Game.playerMoveLines.currentLane != lane) Swipe(Game.playerMoveLines.currentLane > lane ? 100 : -100);
 	}
@@ -51,7 +51,7 @@ public class RunTests
 	}
 
 	/// <summary>Brakes to a stop with the taxi's middle at x (from normal speed the stop takes 2.5 units) and holds it.</summary>
-	static void StopAt(float x)
+	internal static void StopAt(float x)
 	{
 		DriveTo(x - 2.45f);
 		Harness.Run("tap PlayerMoveForward.BrakeButtonDown", "wait 1.1");
@@ -68,7 +68,7 @@ public class RunTests
 	}
 
 	/// <summary>Stops beside the next passenger until they are in.</summary>
-	static PassengerBlockProperties Board()
+	internal static PassengerBlockProperties Board()
 	{
 		PassengerBlockProperties block = NextPassenger();
 		StopAt(block.myTransform.position.x);
@@ -77,7 +77,7 @@ public class RunTests
 	}
 
 	/// <summary>Waits for the passenger's drop-off point to come up ahead and takes its lane.</summary>
-	static DropOffPoint NextDropOff()
+	internal static DropOffPoint NextDropOff()
 	{
 		DropOffPoint point = Game.dropOffGenerator.nextDropOffPoints[0];
 		while (!point.gameObject.activeSelf) Harness.Run("wait 0.1");

@@ -1,5 +1,4 @@
 // Job 33: the first game is the tutorial; each step waits for the player, and finishing it ends tutorial mode.
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,43 +6,12 @@ public class TutorialTests
 {
 	static GameManager Game { get { return GameManager.instance; } }
 	static TutorialManager Tutorial { get { return Game.tutorialManager; } }
-	static float X { get { return Game.player.transform.position.x; } }
-
-	static void Hold(string pedal, float seconds)
-	{
-		Harness.Run("tap PlayerMoveForward." + pedal + "ButtonDown", "wait " + seconds, "tap PlayerMoveForward." + pedal + "ButtonUp");
-	}
-
-	static void ToLane(int lane)
-	{
-		while (Game.playerMoveLines.currentLane != lane)
-		{
-			int dy = Game.playerMoveLines.currentLane > lane ? 100 : -100;
-			Harness.Run("touch down 960 540", "touch move 960 " + (540 + dy), "touch up 960 " + (540 + dy), "wait 0.3");
-		}
-	}
-
-	/// <summary>Brakes to a stop with the taxi's middle at x (from normal speed the stop takes 2.5 units).</summary>
-	static void StopAt(float x)
-	{
-		while (X < x - 2.45f) Harness.Run("wait 0");
-		Harness.Run("tap PlayerMoveForward.BrakeButtonDown", "wait 1.1");
-	}
 
 	static void BoardAndDropOff()
 	{
-		PassengerBlockProperties block;
-		while ((block = Game.passengerGenerator.activePassengers.FirstOrDefault(p => p.myTransform.position.x > X + 8f)) == null)
-			Harness.Run("wait 0.1");
-		ToLane(block.Lane);
-		StopAt(block.myTransform.position.x);
-		Harness.Run("wait 1.5", "tap PlayerMoveForward.BrakeButtonUp");
+		RunTests.Board();
 		Assert.True(Tutorial.dropOffHint.activeSelf);
-
-		DropOffPoint point = Game.dropOffGenerator.nextDropOffPoints[0];
-		while (!point.gameObject.activeSelf) Harness.Run("wait 0.1");
-		ToLane(Mathf.RoundToInt(-point.myTransform.position.y));
-		StopAt(point.myTransform.position.x);
+		RunTests.StopAt(RunTests.NextDropOff().myTransform.position.x);
 		Harness.Run("wait 1");
 	}
 
@@ -56,15 +24,15 @@ public class TutorialTests
 		Assert.True(Tutorial.tutorialBlackScreen.activeSelf && Game.hudManager.holdStartTut.activeSelf);
 		Assert.False(Game.obstacleManager.enabled || Game.carsManager.enabled || Game.peopleManager.enabled || Game.passengerGenerator.enabled);
 
-		Hold("TurnOn", 1.1f);
+		RunTests.Hold("TurnOn", 1.1f);
 		Assert.True(Tutorial.accelerateHint.activeSelf && Game.hudManager.tutorialTick.activeSelf);
 		Assert.False(Tutorial.tutorialBlackScreen.activeSelf || Game.hudManager.holdStartTut.activeSelf);
-		Hold("Accelerate", 0.5f);
+		RunTests.Hold("Accelerate", 0.5f);
 		Assert.True(Tutorial.brakeHint.activeSelf && !Tutorial.accelerateHint.activeSelf);
 		Harness.Run("tap PlayerMoveForward.BrakeButtonDown", "wait 1.1");
 		Assert.True(Tutorial.changeLaneHint.activeSelf && !Tutorial.brakeHint.activeSelf);
 		Harness.Run("tap PlayerMoveForward.BrakeButtonUp");
-		ToLane(2);
+		RunTests.ToLane(2);
 		Assert.True(Tutorial.pickupHint.activeSelf && Game.passengerGenerator.enabled);
 		Assert.Equal(0, QuestManager.Instance[0].Progress);  // the tutorial's driving counts for no quest
 
@@ -83,13 +51,13 @@ public class TutorialTests
 		Assert.False(Tutorial.tutorialBlackScreen.activeSelf || MainStatic.instance.isTutorial || QuestManager.Instance.DoNotCount);
 		Assert.True(Game.obstacleManager.enabled);
 
-		Hold("TurnOn", 1.1f);
+		RunTests.Hold("TurnOn", 1.1f);
 		Harness.Run("tap GameManager.PauseButtonOnClick", "tap GameManager.MenuButtonOnClick", "wait 3");
 		Harness.Run("tap UIManager.TutorialButtonOnClick", "wait 2");
 		Assert.True(Tutorial.tutorialBlackScreen.activeSelf && MainStatic.instance.isTutorial && QuestManager.Instance.DoNotCount);
 		Assert.False(Game.obstacleManager.enabled);
 		// Letting go of the start too soon leaves the car off and the step unfinished.
-		Hold("TurnOn", 0.5f);
+		RunTests.Hold("TurnOn", 0.5f);
 		Assert.True(Game.playerMoveForward.carOff && Game.hudManager.holdStartTut.activeSelf && !Tutorial.accelerateHint.activeSelf);
 		Harness.NoGameExceptions();
 	}
