@@ -483,7 +483,6 @@ public static class GameScenes
 			SuspiciousCar suspect = NewCar<SuspiciousCar>("SuspiciousCar", o, ObstacleType.SuspiciousCar);
 			suspect.guiltyChance = 0.5f;
 			suspect.reward = 30;
-			suspect.guiltySign = Build.Obj("GuiltySign", suspect.transform);
 			manager.obstacles = new Obstacle[] { parked, pit, bump, crossroads, suspect, police };
 		}
 		else

@@ -23,7 +23,7 @@ public class NickNameSettings : MonoBehaviour
         get
         {
             // Stored under "_playerlvl", which is a different key from PlayerInfo's "playerLevel";
-            // the two levels are kept apart.
+            // this is the level the quest screen raises and QuestManager chooses quests by.
             return PlayerPrefs.GetInt("_playerlvl",0);
         }
         set

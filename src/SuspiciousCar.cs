@@ -7,7 +7,6 @@ using UnityEngine;
 public class SuspiciousCar : StreetCar
 {
 	public float guiltyChance;
-	public GameObject guiltySign;
 	public int reward;
 
 	[HideInInspector]
@@ -15,12 +14,11 @@ public class SuspiciousCar : StreetCar
 	bool arrested;
 
 	/// <summary>
-	/// Each time it comes on the road it is rolled guilty or not, and a guilty car shows its sign.
+	/// Each time it comes on the road it is rolled guilty or not.
 	/// </summary>
 	protected override void SetAppearances()
 	{
 		isGuilty = Random.value < guiltyChance;
-		guiltySign.SetActive(isGuilty);
 	}
 
 	public override void Activating()
