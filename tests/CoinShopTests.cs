@@ -8,7 +8,7 @@ public class CoinShopTests
 	public void ShopShowsThePricesFilesOfferAndAnUnpaidPurchaseGivesNoCoins()
 	{
 		Harness.ToMenu();
-		Harness.WaitFor(() => BuyCoinMenu.priceK == 0.8f);
+		Assert.Equal(0.8f, BuyCoinMenu.priceK);
 		string screen = Harness.Run("tap UIManager.StoreButtonOnClick", "screen");
 		Assert.Contains("BuyCoins/CoinSlot0/Price: 2,000 Toman", screen);
 		Assert.Contains("BuyCoins/CoinSlot0/NewPrice/Text: 1,600 Toman", screen);
@@ -38,8 +38,7 @@ public class CoinShopTests
 		Harness.Launch();
 		Harness.Run("wait 1.5");
 		GeneralSettings.Instance.PricesFileUrl = "file:///no/such/prices.txt";
-		string log = "";
-		Harness.WaitFor(() => (log += Harness.Run("wait 0.1")).Contains("error fetching prices file"));
+		Assert.Contains("error fetching prices file", Harness.Run("wait 1"));
 		Assert.Equal(1f, BuyCoinMenu.priceK);
 		string screen = Harness.Run("tap CanvasStatic.OpenStorePanel", "screen");
 		Assert.Contains("CoinSlot0/Price: 2,000 Toman", screen);

@@ -1,8 +1,6 @@
 // Launches the game through the start's builders and runs input commands, capturing what they print.
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -47,16 +45,6 @@ public static class Harness
 		Launch();
 		return Run("wait 3", "set SetNamePanel.nameFAText " + name, "tap SetNamePanel.OKButtonOnClick",
 			"tap GameModeSelector." + mode + "ButtonOnClick", "wait 2");
-	}
-
-	/// <summary>Runs 0.1 s waits until done, for what finishes on a background task (a fetched file); returns the output.</summary>
-	public static string WaitFor(Func<bool> done)
-	{
-		string output = "";
-		for (Stopwatch clock = Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 15000; Thread.Sleep(5))
-			output += Run("wait 0.1");
-		Assert.True(done());
-		return output;
 	}
 
 	public static int Coins { get { return PlayerPrefs.GetInt("coins"); } }

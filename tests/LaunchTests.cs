@@ -93,4 +93,24 @@ public class LaunchTests
 		Assert.Equal("Mina", PlayerPrefs.GetString("playername"));
 		Assert.Equal("Mina", GameManager.instance.pausePanel.playerNameText.text);
 	}
+
+	[Fact]
+	public void TheLoadingOverlayComesUpWithATipCallsBackThenGoesAway()
+	{
+		Harness.ToMenu();
+		Loading loading = MainStatic.instance.loading;
+		int calls = 0;
+		loading.TurnOn(() => calls++, true);
+		Harness.Run("wait 0.5");
+		Assert.Equal(1, calls);
+		Assert.True(loading.blackScreen.myGameObject.activeSelf && loading.redLightGameObject.activeSelf && loading.tipsRootGameObject.activeSelf);
+
+		loading.TurnOff(() => calls++);
+		Harness.Run("wait 0.5");
+		Assert.Equal(1, calls);  // the tip stays up for its minimum time
+		Harness.Run("wait 1.5");
+		Assert.Equal(2, calls);
+		Assert.False(loading.blackScreen.myGameObject.activeSelf || loading.trafficLightGameObject.activeSelf || loading.tipsRootGameObject.activeSelf);
+		Harness.NoGameExceptions();
+	}
 }

@@ -55,6 +55,8 @@ public class MenuTests
 		string log = Harness.Run("tap SettingPanel.ContactUsButton_Click", "tap SettingPanel.CreditsButton_Click", "wait 1");
 		Assert.Contains("Application.OpenURL: mailto:support@localhost?subject=\"Taxi\"", log);
 		Assert.True(UIManager.instance.credits.contentTransform.anchoredPosition.y > 40f);
+		Harness.Run("wait 11.5");
+		Assert.True(UIManager.instance.credits.contentTransform.anchoredPosition.y < 40f);  // past endY it starts over
 		Harness.Run("tap CreditsWindow.CloseButton_Click", "tap SettingPanel.CloseButton_Click");
 		Assert.False(UIManager.instance.settingsPanel.gameObject.activeSelf);
 		Assert.False(UIManager.instance.credits.gameObject.activeSelf);
