@@ -15,7 +15,8 @@ public static class GameData
 		db.cars = new[] { NewCar("Pride", 0, 2, 10f, 60f), NewCar("Peykan", 1500, 3, 15f, 80f), NewCar("Samand", 4000, 4, 20f, 100f) };
 		db.drivers = new[] {
 			NewDriver("Akbar", 0), NewDriver("Asghar", 300), NewDriver("Mamad", 800),
-			NewDriver("Shirin", -2000) };  // a negative price: sold for money
+			NewDriver("Shirin", -2000),  // a negative price: sold for money; browsing skips it while locked, so more follow
+			NewDriver("Hasan", 1200), NewDriver("Leila", -3000) };
 		db.cassettes = new Cassette[4];
 		for (int i = 0; i < db.cassettes.Length; i++)
 			db.cassettes[i] = new Cassette { music = Build.Clip("music" + i, 120f), price = i < 3 ? 0 : 250, offerDescription = "Cassette " + i };
@@ -26,10 +27,10 @@ public static class GameData
 		for (int i = 0; i < db.tyres.Length; i++)
 			db.tyres[i] = new Tyre { sprite = Build.Blank("tyre" + i), price = i * 200, offerDescription = "Tyres " + i };
 		db.generalOfferDescription = "Special offer";
-		db.RepairPriceZaribLevel1 = 1.5f;
-		db.RepairPriceZaribLevel2 = 2f;
+		// The repair factors are fractions of the car's price (crashed, broken), as the market's sums read them.
+		db.RepairPriceZaribLevel1 = 0.2f;
+		db.RepairPriceZaribLevel2 = 0.35f;
 		Passengers(db, prefabs);
-		Market(db, prefabs);
 	}
 
 	static Car NewCar(string name, int price, int capacity, float dropOffReward, float limit)
@@ -148,7 +149,6 @@ public static class GameData
 		return new Quest { type = type, param = param, rewardCoins = coins, xp = xp };
 	}
 
-	// --- run --- (S3, game scenes): passengers and their blocks; the football tally rows the server holds
 	/// <summary>Who waits by the road, each with the block PassengerGenerator copies into its pool (in football the fans
 	/// of each team). A block boards from its own lane: its figure walks to the taxi's door, then gets on.</summary>
 	static void Passengers(StoreDB db, Transform prefabs)
@@ -212,20 +212,4 @@ public static class GameData
 			row.SaveAsync();
 		}
 	}
-	// --- end run ---
-
-	// --- market --- (S2, car market)
-	/// <summary>Drivers 4 (coins) and 5 (money, the in-app product 7): browsing skips a locked driver 3, so one must
-	/// follow it. The repair factors are fractions of the car's price (crashed, broken), as the market's sums read them.</summary>
-	static void Market(StoreDB db, Transform prefabs)
-	{
-		Driver[] drivers = db.drivers;
-		Array.Resize(ref drivers, 6);
-		drivers[4] = NewDriver("Hasan", 1200);
-		drivers[5] = NewDriver("Leila", -3000);
-		db.drivers = drivers;
-		db.RepairPriceZaribLevel1 = 0.2f;
-		db.RepairPriceZaribLevel2 = 0.35f;
-	}
-	// --- end market ---
 }
