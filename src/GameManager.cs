@@ -431,10 +431,7 @@ public class GameManager : MonoBehaviour
         MainStatic.instance.specialOfferManager.SetObjectToOffer();
 
         //Show Gameover Panel with a delay so the player may watch the crash animation
-        if (gameMode == GameMode.Football)
-            footballLeaderboardPanel.Activate();
-        else
-            StartCoroutine(GameOverAfterFewSeconds(reason));
+        StartCoroutine(GameOverAfterFewSeconds(reason));
     }
 
     IEnumerator GameOverAfterFewSeconds(GameOverReason reason)
@@ -449,8 +446,13 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(beforeGameOverWaitTime);
         }
 
+        // In football the team board comes first; its OK button opens the quest screen or the panel.
         // A completed quest replaces the game-over panel with the quest screen.
-        if (QuestManager.Instance.HasCompletedQuest())
+        if (gameMode == GameMode.Football)
+        {
+            footballLeaderboardPanel.Activate();
+        }
+        else if (QuestManager.Instance.HasCompletedQuest())
         {
             questCompleteSection.Activate();
         }

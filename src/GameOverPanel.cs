@@ -26,6 +26,13 @@ public class GameOverPanel : MonoBehaviour {
 
 	void SetOfferUI(){
 
+		// Nothing left to offer: the offer shows no image and no texts.
+		if(MainStatic.instance.specialOfferManager.itemNumber == -1){
+			offerImage.enabled = false;
+			offerPrice.text = offerDescription.text = string.Empty;
+			return;
+		}
+
 		activeModel = PlayerPrefs.GetInt("activemodel", 0);
 
 		int price = 0;

@@ -454,12 +454,12 @@ public class MyCarsManager : MonoBehaviour
 
         // Sale price is a tenth of the car's price, reduced by a repair factor depending on the
         // body state: 0 is new, 1 is crashed, 2 is destroyed. For example, with carPrice 50000 and
-        // a factor of 0.2, the price is 5000 * 0.8, floored to 4000. A destroyed car gets the
+        // a factor of 0.2, the price is 5000 * 0.8, floored to 4000. A new car gets the
         // plain tenth, 5000.
         if (StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].body == 2) // if destroyed
         {
             price = Mathf.FloorToInt(MainStatic.instance.storeDB.cars[
-                StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].model].carPrice / 10);
+                StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].model].carPrice / 10 * (1 - MainStatic.instance.storeDB.RepairPriceZaribLevel2));
         }
         else if (StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].body == 1) // if crashed
         {
@@ -469,7 +469,7 @@ public class MyCarsManager : MonoBehaviour
         else if (StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].body == 0) // if it's new
         {
             price = Mathf.FloorToInt(MainStatic.instance.storeDB.cars[
-                StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].model].carPrice / 10 * (1 - MainStatic.instance.storeDB.RepairPriceZaribLevel2));
+                StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].model].carPrice / 10);
         }
 
         // The price is passed through the dialogue to DeleteCar, so the coins paid are the ones
@@ -550,7 +550,15 @@ public class MyCarsManager : MonoBehaviour
         {
             StoreManager2.instance.currentCar--;
         }
+        int soldSlot = StoreManager2.instance.savedCars[temp].localModel;
         StoreManager2.instance.savedCars.RemoveAt(temp);
+
+        // The later cars of the sold car's model follow their saved data down one slot.
+        foreach (SavedCarProperties car in StoreManager2.instance.savedCars)
+        {
+            if (car.model == model && car.localModel > soldSlot)
+                car.localModel--;
+        }
 
         ShowCar(StoreManager2.instance.currentCar);
     }

@@ -486,7 +486,7 @@ public class ParseLeaderboards : MonoBehaviour
 		var tyresQuery = ParseObject.GetQuery("PlayerScore")
 			.WhereEqualTo("Level", playerLevel)
 			.WhereExists("TyreReplaceTime")
-			.OrderByDescending("TyreReplaceTime")
+			.OrderBy("TyreReplaceTime")
 			.Limit(numberOfHighScores); 
 
 		tyresQuery.FindAsync().ContinueWith(t =>

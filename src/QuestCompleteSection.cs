@@ -298,6 +298,8 @@ newNicknameWindowCloseTime = Time.time;
 
     public void NextButton_Click()
     {
+        // The quests have paid by now, so the panel shows the coins with their rewards.
+        GameManager.instance.hudManager.SetupGameOverPanel();
         GameManager.instance.gameOverPanel.gameObject.SetActive(true);
         Deactivate();
     }

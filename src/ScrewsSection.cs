@@ -17,7 +17,7 @@ public class ScrewsSection : Tool
 
     private bool                    dragging;
     private bool                    snapped;
-    private int                     snappedScrewIndex;
+    private int                     snappedScrewIndex = -1;
 
     public event placed OnTyrePlaced;
 
@@ -94,6 +94,7 @@ public class ScrewsSection : Tool
                 if(snappedScrewIndex != -1)
                 {
                     FlatTyreSceneController.Instance.car.spareTyre.InsertScrew(snappedScrewIndex);
+                    snappedScrewIndex = -1;
                     screwSampleTransform.SetParent(FlatTyreSceneController.Instance.car.tyrePosition);
                     if (OnTyrePlaced != null) OnTyrePlaced();
                 }

@@ -6,8 +6,9 @@ using ArabicSupport;
 using RTL;
 
 /// <summary>
-/// Statistics live in fields mirrored in PlayerPrefs under "stat..." keys; fields are only filled
-/// in Start, so an Add called before Start adds to 0 and overwrites the saved total.
+/// Statistics live in fields mirrored in PlayerPrefs under "stat..." keys; fields are filled in
+/// Awake, so an Add from another component's Awake (MainStatic's opened-games count) adds to the
+/// saved total.
 /// </summary>
 public class StatsManager : MonoBehaviour
 {
@@ -44,7 +45,7 @@ public class StatsManager : MonoBehaviour
         }
     }
 	
-    void Start()
+    void Awake()
     {
         LoadStatsFromPlayerPrefs();
     }

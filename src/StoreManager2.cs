@@ -164,6 +164,7 @@ public class StoreManager2 : MonoBehaviour
                 // from here on.
                 if (i == activeModel && j == activeLocal)
                 {
+                    currentCar = k;
                     savedCars[k].health = PlayerPrefs.GetFloat("health");
                     savedCars[k].oilProp = PlayerPrefs.GetFloat("oil");
                     savedCars[k].tyreProp = PlayerPrefs.GetFloat("tyre");

@@ -11,7 +11,8 @@ public class FlatTyreTests
 	const string Unscrew0 = "down 600 432|w|move 1248 396|up 1248 396|down 1335 419|move 1293 474|move 1225 483|move 1170 441|up 1170 441|w";
 	const string Unscrew1 = "down 600 432|w|move 1392 396|up 1392 396|down 1479 419|move 1437 474|move 1369 483|move 1314 441|up 1314 441|w";
 	const string Spare = "down 312 216|move 1320 396|up 1320 396|w";
-	const string Insert = "down 240 180|move 1248 396|up 1248 396|down 240 180|move 1392 396|up 1392 396|w";
+	const string TapThenInsert1 = "down 240 180|up 240 180|down 240 180|move 1392 396|up 1392 396|w";
+	const string Insert0 = "down 240 180|move 1248 396|up 1248 396|w";
 	const string Tighten0 = "down 600 432|w|move 1248 396|up 1248 396|down 1170 441|move 1225 483|move 1293 474|move 1335 419|up 1335 419|w";
 	const string Tighten1 = "down 1248 396|w|move 1392 396|up 1392 396|down 1314 441|move 1369 483|move 1437 474|move 1479 419|up 1479 419|w";
 
@@ -36,14 +37,14 @@ public class FlatTyreTests
 	{
 		Open();
 		List<FlatTyreSceneState> states = new List<FlatTyreSceneState>();
-		foreach (string stage in new[] { JackUp, Unscrew0, Unscrew1, Spare, Insert, Tighten0, Tighten1, JackUp })
+		foreach (string stage in new[] { JackUp, Unscrew0, Unscrew1, Spare, TapThenInsert1, Insert0, Tighten0, Tighten1, JackUp })
 		{
 			Play(stage);
 			states.Add(Scene.State);
 		}
 
 		Assert.Equal(new[] { FlatTyreSceneState.Unscrew, FlatTyreSceneState.Unscrew, FlatTyreSceneState.SpareTyre,
-			FlatTyreSceneState.InsertScrews, FlatTyreSceneState.Screws, FlatTyreSceneState.Screws, FlatTyreSceneState.JackDown,
+			FlatTyreSceneState.InsertScrews, FlatTyreSceneState.InsertScrews, FlatTyreSceneState.Screws, FlatTyreSceneState.Screws, FlatTyreSceneState.JackDown,
 			FlatTyreSceneState.Done }, states);
 		Assert.All(Scene.car.screws, s => Assert.False(s.myRenderer.enabled));
 		Assert.Same(Scene.car.bodyTransform, Scene.car.spareTyre.transform.parent);

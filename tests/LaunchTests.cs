@@ -34,6 +34,7 @@ public class LaunchTests
 		Assert.DoesNotContain("What is your name?", screen);
 		Assert.Equal("Sara", PlayerPrefs.GetString("playername"));
 		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal(2, PlayerPrefs.GetInt("statopenedgames"));
 	}
 
 	[Fact]

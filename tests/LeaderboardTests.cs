@@ -37,6 +37,7 @@ public class LeaderboardTests
 		Assert.DoesNotContain("Scores/MyCard", screen);
 		screen = Harness.Run("tap ParseLeaderboards.TyresTabOnClick", "screen");
 		Assert.Contains("Tyres/MyCard/Rank: 1", screen);
+		Assert.Matches("Tyres/Layout/Card\\(Clone\\)/Name: Sara(.|\n)*Card\\(Clone\\)/Name: Ali(.|\n)*Card\\(Clone\\)/Name: Reza", screen);  // the fastest first
 
 		string again = Harness.Run("tap LeaderboardsPanel.ExitButtonOnClick", "tap UIManager.LeaderboardButtonOnClick", "wait 1", "screen");
 		Assert.DoesNotContain("Sign up", again);

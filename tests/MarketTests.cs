@@ -158,11 +158,27 @@ public class MarketTests
 		Assert.Equal(0, PlayerPrefs.GetInt("activemodel"));
 
 		screen = Harness.Run("tap MyCarsManager.NextCarButtonOnClick", "tap MyCarsManager.DeleteCarOnClick", "tap Dialogue.YesButtonOnClick", "screen");
-		Assert.Equal(97, Harness.Coins);  // a tenth of 1500, less 35 %, floored
+		Assert.Equal(150, Harness.Coins);  // a new car: a tenth of 1500
 		Assert.Equal(0, PlayerPrefs.GetInt("numberOfCars1"));
 		Assert.False(PlayerPrefs.HasKey("model1car0health"));
 		Assert.Equal("Pride", Shown(screen, "MyCars/CarName"));
 		Assert.Equal(0, PlayerPrefs.GetInt("activemodel"));
+		Harness.NoGameExceptions();
+	}
+
+	[Fact]
+	public void SellingACarMovesTheLaterCarsOfItsModelDownASlot()
+	{
+		OpenMarket(3300);
+		Harness.Run("tap BuyCarsManager.NewCarsNextOnClick", "tap BuyCarsManager.BuyNewCarOnClick", "wait 0.1",
+			"tap MyCarsManager.BuyCarsTabOnClick", "wait 0.1", "tap BuyCarsManager.NewCarsNextOnClick", "tap BuyCarsManager.BuyNewCarOnClick", "wait 0.1");
+		// Samand 0 sold; Samand 1 takes its slot, saved and in memory, and is the active car.
+		Harness.Run("tap MyCarsManager.PreviousCarButtonOnClick", "tap MyCarsManager.DeleteCarOnClick", "tap Dialogue.YesButtonOnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("numberOfCars1"));
+		Assert.Equal(0, PlayerPrefs.GetInt("activelocal"));
+		Harness.Run("tap MyCarsManager.AccessoriesNextOnClick", "tap MyCarsManager.BumperButtonOnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("model1car0bumpers"));
+		Assert.False(PlayerPrefs.HasKey("model1car1bumpers"));
 		Harness.NoGameExceptions();
 	}
 
@@ -212,9 +228,12 @@ public class MarketTests
 	public void RepairsMendOnePartTheBodyAndEverything()
 	{
 		OpenMarket(2000);
+		// The used car is the active one when the market opens again, and Repairs, opened from the buy tab, shows it.
 		Harness.Run("tap BuyCarsManager.UsedCarsButtonOnClick", "tap BuyCarsManager.UsedCarsNextOnClick", "tap BuyCarsManager.BuyUsedCarOnClick",
-			"wait 0.1", "tap MyCarsManager.RepairshopOnClick", "wait 0.1");
+			"wait 0.1", "tap StoreManager2.BackButtonOnClick", "wait 2", "tap UIManager.CarMarketButtonOnClick", "wait 2",
+			"tap BuyCarsManager.RepairshopOnClick", "wait 0.1");
 		RepairsManager repairs = Harness.Find<RepairsManager>();
+		Assert.Equal(1, PlayerPrefs.GetInt("activemodel"));
 		Assert.Equal("525", repairs.healthPriceText.text);  // a broken Peykan: 35 % of 1500
 		Assert.Equal("665", repairs.renewAllPriceText.text);  // with the four parts: 20 + 30 + 40 + 50
 
@@ -359,9 +378,13 @@ public class MarketTests
 		Assert.Equal(0, PlayerPrefs.GetInt("horn2islocked"));
 		Assert.Equal(-1, offer.itemNumber);
 
-		// With nothing left to buy, no offer.
-		offer.SetObjectToOffer();
+		// With nothing left to buy, the next game over opens the panel with no offer.
+		Harness.Run("tap StoreManager2.BackButtonOnClick", "wait 2", "tap UIManager.StartButtonOnClick", "wait 3");
+		GameManager.instance.GameOver(GameOverReason.Debugging);
+		screen = Harness.Run("wait 1", "screen");
 		Assert.Equal(-1, offer.itemNumber);
+		Assert.Contains("Canvas/GameOverPanel/Score: ", screen);
+		Assert.DoesNotContain("Canvas/GameOverPanel/Offer/", screen);
 		Harness.NoGameExceptions();
 	}
 }

@@ -559,6 +559,7 @@ public class RunTests
 		Harness.Run("wait 10", "tap QuestCompleteSection.NextButton_Click");
 		Assert.False(Game.questCompleteSection.gameObject.activeSelf);
 		Assert.True(Game.gameOverPanel.gameObject.activeSelf);
+		Assert.Equal(Coins.ToString(), Game.hudManager.goCoinLabel.text);  // with the quest's reward
 		Harness.NoGameExceptions();
 	}
 
@@ -588,8 +589,11 @@ public class RunTests
 		}
 		Assert.Equal(fans, Game.onBoardPassengers.footballPassInOneGo);
 
-		Crash();
-		Harness.Run("wait 1");
+		// The crash is watched before the team board comes up.
+		Place(Obstacle<ParkedCarObstacle>(), 3f, Game.playerMoveLines.currentLane);
+		while (Game.isAlive) Harness.Run("wait 0");
+		Assert.False(Game.footballLeaderboardPanel.gameObject.activeSelf);
+		Harness.Run("wait 3");
 		Assert.True(Game.footballLeaderboardPanel.gameObject.activeSelf);
 		Parse.ParseObject row = Parse.ParseObject.GetQuery("FootballResult").WhereEqualTo("Team", "Esteghlal").FindAsync().Result.Single();
 		Assert.Equal(fans, row.Get<int>("Passengers"));

@@ -12,7 +12,8 @@ namespace Parse
 	{
 		string className;
 		List<Func<ParseObject, bool>> constraints = new List<Func<ParseObject, bool>>();
-		string orderDescendingKey;
+		string orderKey;
+		bool descending;
 		int limit = -1;
 
 		internal ParseQuery(string className)
@@ -49,10 +50,18 @@ namespace Parse
 			return With(o => o.fields.ContainsKey(key) && o.fields[key] != null && Compare(o.fields[key], value) < 0);
 		}
 
-		public ParseQuery<T> OrderByDescending(string key)
+		public ParseQuery<T> OrderBy(string key)
 		{
 			ParseQuery<T> query = With(null);
-			query.orderDescendingKey = key;
+			query.orderKey = key;
+			query.descending = false;
+			return query;
+		}
+
+		public ParseQuery<T> OrderByDescending(string key)
+		{
+			ParseQuery<T> query = OrderBy(key);
+			query.descending = true;
 			return query;
 		}
 
@@ -66,10 +75,12 @@ namespace Parse
 		public Task<IEnumerable<T>> FindAsync()
 		{
 			IEnumerable<ParseObject> rows = Matching();
-			if (orderDescendingKey != null)
+			if (orderKey != null)
 			{
-				string key = orderDescendingKey;
-				rows = rows.OrderByDescending(o => o.fields.ContainsKey(key) ? o.fields[key] : null, Comparer<object>.Create(CompareMissingFirst));
+				string key = orderKey;
+				Func<ParseObject, object> value = o => o.fields.ContainsKey(key) ? o.fields[key] : null;
+				Comparer<object> comparer = Comparer<object>.Create(CompareMissingFirst);
+				rows = descending ? rows.OrderByDescending(value, comparer) : rows.OrderBy(value, comparer);
 			}
 			if (limit >= 0)
 				rows = rows.Take(limit);
