@@ -59,16 +59,12 @@ public class CoinShopTests
 		Assert.Contains("Free Coin Slot 0/Line2: +100 coins", screen);
 		string log = Harness.Run("tap FreeCoinSlot.Click 0");
 		Assert.Contains("Application.OpenURL: http://127.0.0.1/instagram", log);
-		EngineHost.ApplicationPause(true);
-		EngineHost.ApplicationPause(false);
-		screen = Harness.Run("screen", "tap Dialogue.OKButtonOnClick");
+		screen = Harness.Run("app pause", "app resume", "screen", "tap Dialogue.OKButtonOnClick");
 		Assert.Contains("Dialogue/Line: Thanks! 100 coins", screen);
 		Assert.Equal(100, Harness.Coins);
 		Assert.True(MainStatic.instance.moreCoinsMenu.freeCoinsMenu.sample.tikSprite.enabled);
 
-		Harness.Run("tap FreeCoinSlot.Click 0");
-		EngineHost.ApplicationPause(false);
-		screen = Harness.Run("screen", "tap Dialogue.OKButtonOnClick");
+		screen = Harness.Run("tap FreeCoinSlot.Click 0", "app resume", "screen", "tap Dialogue.OKButtonOnClick");
 		Assert.Contains("Dialogue/Line: You already got these coins", screen);
 		Assert.Equal(100, Harness.Coins);
 	}
