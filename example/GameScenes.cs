@@ -455,17 +455,10 @@ public static class GameScenes
 		bump.lane0Right = bump.lane1Right = bump.lane2Right = bump.lane3Right = 0.5f;
 
 		// Crossings pay when the taxi stops with its front up to 2 units before them, so their boxes reach back.
-		ZebraCrossing zebra = NewObstacle<ZebraCrossing>("ZebraCrossing", o, ObstacleType.ZebraCrossing, true, -3f, 0.75f, float.NaN);
-		Crossing(zebra);
-		zebra.reward = 10;
 		Crossroads crossroads = NewObstacle<Crossroads>("Crossroads", o, ObstacleType.Crossroads, true, -3f, 0.75f, float.NaN);
 		Crossing(crossroads);
 		crossroads.reward = 10;
 		crossroads.lightChangeTime = 3f;
-
-		// Signs stand above the road: nothing touches them; they rule while they are in sight.
-		NoHonkingSign noHonking = NewObstacle<NoHonkingSign>("NoHonkingSign", o, ObstacleType.Null, true, -0.5f, 0.5f, float.NaN);
-		NoStoppingSign noStopping = NewObstacle<NoStoppingSign>("NoStoppingSign", o, ObstacleType.NoStoppingSign, true, -0.5f, 0.5f, float.NaN);
 
 		Police police = gm.police = NewObstacle<Police>("Police", o, ObstacleType.Police, false, -1f, 1f, -0.05f);
 		police.damage = 10f;
@@ -487,6 +480,13 @@ public static class GameScenes
 		}
 		else
 		{
+			// Police mode has no zebra crossing and no signs.
+			ZebraCrossing zebra = NewObstacle<ZebraCrossing>("ZebraCrossing", o, ObstacleType.ZebraCrossing, true, -3f, 0.75f, float.NaN);
+			Crossing(zebra);
+			zebra.reward = 10;
+			// Signs stand above the road: nothing touches them; they rule while they are in sight.
+			NoHonkingSign noHonking = NewObstacle<NoHonkingSign>("NoHonkingSign", o, ObstacleType.Null, true, -0.5f, 0.5f, float.NaN);
+			NoStoppingSign noStopping = NewObstacle<NoStoppingSign>("NoStoppingSign", o, ObstacleType.NoStoppingSign, true, -0.5f, 0.5f, float.NaN);
 			// The police car last: outside police mode the manager takes it from there.
 			manager.obstacles = new Obstacle[] { parked, pit, bump, zebra, crossroads, noHonking, noStopping, police };
 		}

@@ -411,6 +411,7 @@ public class RunTests
 	public void PoliceMode_RammingAGuiltySuspectPays_AnInnocentOneIsACrash()
 	{
 		StartRun("Police");
+		Assert.All(Game.obstacleManager.GetComponentsInChildren<Obstacle>(true), o => Assert.Contains(o, Game.obstacleManager.obstacles));
 		Quiet();
 		Assert.Same(PoliceSceneManager.instance.policeCarSprite, Game.carProperties.body.sprite);
 		SuspiciousCar suspect = Obstacle<SuspiciousCar>();
