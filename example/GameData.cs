@@ -106,7 +106,7 @@ public static class GameData
 			Quest(QuestType.TakePassengersToDestination, 40, 60, 2),
 			Quest(QuestType.BuySomething, 40, 60, 100),
 			Quest(QuestType.Brake, 50, 70, 3),
-			Quest(QuestType.CrashObstacle, 50, 70, 1, (int)ObstacleType.SpeedBump),
+			Quest(QuestType.CrashObstacle, 50, 70, 1, (int)ObstacleType.ParkedCar),
 			Quest(QuestType.PlayGames, 60, 80, 3),
 			Quest(QuestType.NearMiss, 60, 80, 3) };
 		manager.translator = translator;
