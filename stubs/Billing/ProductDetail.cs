@@ -5,19 +5,15 @@ using SimpleJSON;
 public class ProductDetail
 {
 	public string ProductId { get; private set; }
-	public string Type { get; private set; }
 	public string Price { get; private set; }
 	public string Title { get; private set; }
-	public string Description { get; private set; }
 
 	public static ProductDetail FromJsonNode(JSONNode node)
 	{
 		ProductDetail detail = new ProductDetail();
 		detail.ProductId = node["productId"];
-		detail.Type = node["type"];
 		detail.Price = node["price"];
 		detail.Title = node["title"];
-		detail.Description = node["description"];
 		return detail;
 	}
 }

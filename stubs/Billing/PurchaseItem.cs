@@ -8,8 +8,6 @@ public class PurchaseItem
 	public string PackageName { get; private set; }
 	public string ProductId { get; private set; }
 	public long PurchaseTime { get; private set; }
-	public int PurchaseState { get; private set; }
-	public string DeveloperPayload { get; private set; }
 	public string PurchaseToken { get; private set; }
 
 	public static PurchaseItem FromJson(JSONClass json)
@@ -19,8 +17,6 @@ public class PurchaseItem
 		item.PackageName = json["packageName"];
 		item.ProductId = json["productId"];
 		item.PurchaseTime = json["purchaseTime"].AsLong;
-		item.PurchaseState = json["purchaseState"].AsInt;
-		item.DeveloperPayload = json["developerPayload"];
 		item.PurchaseToken = json["purchaseToken"];
 		return item;
 	}

@@ -23,21 +23,10 @@ namespace UnityEngine
 			Debug.Log("AndroidJavaObject " + javaName + "." + methodName + "(" + Args(args) + ")");
 		}
 
-		public ReturnType Call<ReturnType>(string methodName, params object[] args)
-		{
-			Debug.Log("AndroidJavaObject " + javaName + "." + methodName + "(" + Args(args) + ")");
-			return Result<ReturnType>(javaName + "." + methodName + "()");
-		}
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			Debug.Log("AndroidJavaObject static " + javaName + "." + methodName + "(" + Args(args) + ")");
 			return Result<ReturnType>(javaName + "." + methodName + "()");
-		}
-
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Debug.Log("AndroidJavaObject static " + javaName + "." + methodName + "(" + Args(args) + ")");
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)

@@ -8,11 +8,6 @@ namespace UnityEngine
 	{
 		Keyframe[] _keys;
 
-		public AnimationCurve()
-		{
-			_keys = new Keyframe[0];
-		}
-
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			this.keys = keys;
@@ -27,8 +22,6 @@ namespace UnityEngine
 				Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
 			}
 		}
-
-		public int length { get { return _keys.Length; } }
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{

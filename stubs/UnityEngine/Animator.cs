@@ -54,11 +54,5 @@ namespace UnityEngine
 		public bool WasTriggered(string name) { return triggers.Contains(name); }
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
-
-		public bool GetBool(string name)
-		{
-			bool v;
-			return bools.TryGetValue(name, out v) && v;
-		}
 	}
 }

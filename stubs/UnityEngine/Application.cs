@@ -15,11 +15,7 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name) { EngineHost.QueueLoad(name, -1, false); }
 
-		public static void LoadLevel(int index) { EngineHost.QueueLoad(null, index, false); }
-
 		public static void LoadLevelAdditive(int index) { EngineHost.QueueLoad(null, index, true); }
-
-		public static void LoadLevelAdditive(string name) { EngineHost.QueueLoad(name, -1, true); }
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 

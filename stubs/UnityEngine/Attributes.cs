@@ -28,11 +28,6 @@ namespace UnityEngine
 		{
 			lines = 3;
 		}
-
-		public MultilineAttribute(int lines)
-		{
-			this.lines = lines;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -6,6 +6,5 @@ namespace UnityEngine
 		static float _volume = 1f;
 
 		public static float volume { get { return _volume; } set { _volume = value; } }
-		public static bool pause { get; set; }
 	}
 }

@@ -32,9 +32,5 @@ namespace UnityEngine
 		{
 			paused = false;
 		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
 	}
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public partial class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		/// <summary>The first enabled camera on an active object.</summary>
@@ -32,12 +31,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			float halfHeight = orthographicSize, halfWidth = orthographicSize * aspect;
 			return new Vector3(c.x + (position.x - 0.5f) * 2f * halfWidth, c.y + (position.y - 0.5f) * 2f * halfHeight, c.z + position.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public partial class Collider2D : Behaviour
 	{
-		public bool isTrigger;
-
 		/// <summary>Whether the world point lies in the collider; a plain Collider2D is a point.</summary>
 		public virtual bool OverlapPoint(Vector2 point) { return (Vector2)transform.position == point; }
 	}

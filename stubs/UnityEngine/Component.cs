@@ -1,6 +1,4 @@
 // Stands in for the Unity engine: UnityEngine.Component, the base of everything attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public partial class Component : Object
@@ -17,21 +15,7 @@ namespace UnityEngine
 			set { if (gameObjectValue != null) gameObjectValue.name = value; else base.name = value; }
 		}
 
-		public string tag
-		{
-			get { return gameObjectValue.tag; }
-			set { gameObjectValue.tag = value; }
-		}
-
-		public bool CompareTag(string tag) { return gameObjectValue.tag == tag; }
-
-		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-
-		public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
 

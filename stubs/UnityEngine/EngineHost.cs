@@ -3,7 +3,7 @@
 //
 // Usage:
 //   EngineHost.RegisterScene("MenuScene", 3, () => { /* new GameObject(...), AddComponent, set fields */ });
-//   EngineHost.LoadScene(0);          // or by name; outside a frame it loads at once, inside one at the frame's end
+//   EngineHost.LoadScene(0);          // outside a frame it loads at once, inside one at the frame's end
 //   EngineHost.Frame();               // one frame: 0.02 s of unscaled time (scaled by Time.timeScale)
 //   EngineHost.Wait(2f);              // frames until 2 s of unscaled time have passed (also while timeScale is 0)
 //   EngineHost.AllGameObjects         // the live objects in creation order; EngineHost.Path(go) gives "Canvas/Panel/Text"
@@ -56,13 +56,9 @@ namespace UnityEngine
 			scenes.Add(new Scene { name = name, index = buildIndex, build = build });
 		}
 
-		public static void LoadScene(int buildIndex) { LoadNowOrQueue(null, buildIndex); }
-
-		public static void LoadScene(string name) { LoadNowOrQueue(name, -1); }
-
-		static void LoadNowOrQueue(string name, int index)
+		public static void LoadScene(int buildIndex)
 		{
-			QueueLoad(name, index, false);
+			QueueLoad(null, buildIndex, false);
 			if (!inFrame) ProcessLoads();
 		}
 
@@ -326,7 +322,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = mb, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = mb, methodName = methodName };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);
@@ -390,11 +386,6 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour target, Animator animator, string method, float delay)
 		{
 			invokes.Add(new PendingCall { target = target, animator = animator, method = method, due = Time.timeValue + delay });
-		}
-
-		internal static void CancelInvokes(MonoBehaviour target, string method)
-		{
-			invokes.RemoveAll(p => p.target == (object)target && (method == null || p.method == method));
 		}
 
 		// ---------------------------------------------------------------- physics

@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -25,8 +23,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return rectTransform; } }
-
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return activeSelfValue; } }
 
@@ -86,26 +82,12 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> found = new List<Component>();
-			foreach (Component c in components)
-				if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
-			return found.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
 			foreach (Component c in components)
 				if (!c.destroyed && c is T t) found.Add(t);
 			return found.ToArray();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -3,13 +3,5 @@ namespace UnityEngine
 {
 	public partial class Material : Object
 	{
-		public Material()
-		{
-		}
-
-		public Material(Material source)
-		{
-			name = source.name;
-		}
 	}
 }

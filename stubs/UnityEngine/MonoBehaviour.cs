@@ -19,17 +19,9 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.methodName == methodName); }
 
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.routine == routine); }
-
-		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
-
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
 		/// <summary>Calls the method of that name on this component after <paramref name="time"/> seconds of scaled time.</summary>
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, null, methodName, time); }
-
-		public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
-
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
 	}
 }

@@ -57,8 +57,6 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.kept = true;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original); }
-
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
 		public static Object FindObjectOfType(Type type)
@@ -72,8 +70,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{

@@ -93,8 +93,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
-
 		static string Escape(string s)
 		{
 			return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");

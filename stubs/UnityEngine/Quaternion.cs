@@ -45,35 +45,6 @@ namespace UnityEngine
 			return Euler(x * Mathf.Rad2Deg, y * Mathf.Rad2Deg, z * Mathf.Rad2Deg);
 		}
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float r12 = 2f * (y * z - w * x);
-				float ex, ey, ez;
-				if (Math.Abs(r12) < 0.999999f)
-				{
-					ex = (float)Math.Asin(-r12);
-					ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				else
-				{
-					ex = r12 < 0f ? Mathf.PI / 2f : -Mathf.PI / 2f;
-					ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					ez = 0f;
-				}
-				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Degrees(float radians)
-		{
-			float d = radians * Mathf.Rad2Deg % 360f;
-			return d < 0f ? d + 360f : d;
-		}
-
 		public static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;

@@ -5,12 +5,5 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public int sortingOrder;
-
-		public Material material
-		{
-			get { return sharedMaterial; }
-			set { sharedMaterial = value; }
-		}
 	}
 }

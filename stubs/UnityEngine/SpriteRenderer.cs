@@ -4,7 +4,5 @@ namespace UnityEngine
 	public partial class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
-		public bool flipX;
 	}
 }

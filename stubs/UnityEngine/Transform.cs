@@ -58,7 +58,6 @@ namespace UnityEngine
 
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { localRotationValue = localRotationValue * Quaternion.Euler(xAngle, yAngle, zAngle); }
 
@@ -104,25 +103,6 @@ namespace UnityEngine
 				while (t.parentTransform != null) t = t.parentTransform;
 				return t;
 			}
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		/// <summary>The child of that name, or a path of names such as "Panel/Text".</summary>
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t.children)
-					if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
 		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }

@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
 		public string text { get { return done ? _text ?? "" : ""; } }
 		/// <summary>Null when the fetch succeeded.</summary>
 		public string error { get { return done ? _error : null; } }

@@ -11,11 +11,6 @@ namespace UnityEngine.Events
 			runtimeListeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			runtimeListeners.Remove(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (Delegate call in GetListeners())
@@ -26,16 +21,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public partial class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call)
-		{
-			runtimeListeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			runtimeListeners.Remove(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (Delegate call in GetListeners())

@@ -4,6 +4,5 @@ namespace UnityEngine.UI
 	public partial class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 }
