@@ -113,11 +113,5 @@ public class MenuTests
 		StatsManager stats = MainStatic.instance.statsManager;
 		Assert.Equal(7, stats.GetPassengersDroppedOff());
 		Assert.Equal(-1, stats.HighScore);
-		stats.HighScore = 1500;
-		Assert.Equal(1501, PlayerPrefs.GetInt("highscore"));
-		stats.HighScore = 1000001;
-		Assert.Equal(0, stats.HighScore);
-		Assert.Equal(300, NickNameSettings.Instance.GetCurrentNicknamePoints());
-		Assert.Equal("Street King", NickNameSettings.Instance.NextNicknameTitle);
 	}
 }

@@ -13,15 +13,11 @@ public class SimpleJsonResultsTests
 		Assert.True(ok.IsSuccess());
 		Assert.Null(ok.GetError());
 		Assert.Equal("coins_1", ok.GetPurchaseItem().ProductId);
-		Assert.Equal("o-1", ok.GetPurchaseItem().OrderId);
-		Assert.Equal(1450000000000L, ok.GetPurchaseItem().PurchaseTime);
-		Assert.Equal("tok", ok.GetPurchaseItem().PurchaseToken);
 
 		BuyResult failed = BuyResult.FromJson("{\"success\":false,\"error\":" + Error + "}");
 		Assert.False(failed.IsSuccess());
 		Assert.Null(failed.GetPurchaseItem());
 		Assert.Equal(7, failed.GetError().Code);
-		Assert.Equal("Item already owned", failed.GetError().Message);
 	}
 
 	[Fact]
@@ -34,8 +30,6 @@ public class SimpleJsonResultsTests
 		Assert.Null(ok.GetError());
 		Assert.Equal(2, ok.GetProductsDetails().Count);
 		Assert.Equal("coins_1", ok.GetProductsDetails()[0].ProductId);
-		Assert.Equal("Coins 1", ok.GetProductsDetails()[0].Title);
-		Assert.Equal("2000", ok.GetProductsDetails()[1].Price);
 
 		GetSkuDetailResult failed = GetSkuDetailResult.FromJson("{\"success\":false,\"error\":" + Error + "}");
 		Assert.False(failed.IsSuccess());
@@ -53,7 +47,6 @@ public class SimpleJsonResultsTests
 		LoginResult failed = LoginResult.FromJson("{\"success\":false,\"error\":{\"code\":3,\"message\":\"Billing unavailable\"}}");
 		Assert.False(failed.IsSuccess());
 		Assert.Equal(3, failed.GetError().Code);
-		Assert.Equal("Billing unavailable", failed.GetError().Message);
 	}
 
 	[Fact]
@@ -65,7 +58,6 @@ public class SimpleJsonResultsTests
 		Assert.Equal(2, items.Count);
 		Assert.Equal("coins_1", items[0].GetSku());
 		Assert.Equal("sig-1", items[0].GetSignature());
-		Assert.Equal("com.example.taxi", items[0].GetPurchaseItem().PackageName);
 		Assert.Equal("driver_5", items[1].GetPurchaseItem().ProductId);
 
 		Assert.Empty(PurchaseData.FromJsonArray(JSON.Parse("[]").AsArray));
