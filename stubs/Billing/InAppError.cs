@@ -1,17 +1,15 @@
 // Stands in for the store billing plugin's InAppError (the error part of a billing reply).
 using SimpleJSON;
 
-/// <summary>The "error" object of a failed billing reply: its code and message.</summary>
+/// <summary>The "error" object of a failed billing reply: its code.</summary>
 public class InAppError
 {
 	public int Code { get; private set; }
-	public string Message { get; private set; }
 
 	public static InAppError Create(JSONNode node)
 	{
 		InAppError error = new InAppError();
 		error.Code = node["code"].AsInt;
-		error.Message = node["message"];
 		return error;
 	}
 }

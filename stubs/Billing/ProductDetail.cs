@@ -5,15 +5,11 @@ using SimpleJSON;
 public class ProductDetail
 {
 	public string ProductId { get; private set; }
-	public string Price { get; private set; }
-	public string Title { get; private set; }
 
 	public static ProductDetail FromJsonNode(JSONNode node)
 	{
 		ProductDetail detail = new ProductDetail();
 		detail.ProductId = node["productId"];
-		detail.Price = node["price"];
-		detail.Title = node["title"];
 		return detail;
 	}
 }
