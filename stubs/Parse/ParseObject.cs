@@ -19,6 +19,7 @@ namespace Parse
 		internal string className;
 		internal string objectId;
 		internal Dictionary<string, object> fields = new Dictionary<string, object>();
+		Dictionary<string, long> increments = new Dictionary<string, long>();
 
 		public ParseObject(string className)
 		{
@@ -39,11 +40,21 @@ namespace Parse
 			return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>Adds amount to the number at key; the save adds it to the stored number, whatever others saved since.</summary>
+		public void Increment(string key, long amount)
+		{
+			long pending;
+			increments.TryGetValue(key, out pending);
+			increments[key] = pending + amount;
+			fields[key] = Number(fields, key) + amount;
+		}
+
 		public Task SaveAsync()
 		{
 			List<ParseObject> rows = Rows(className);
 			if (objectId == null)
 			{
+				increments.Clear();
 				objectId = (++lastObjectId).ToString(CultureInfo.InvariantCulture);
 				ParseObject row = new ParseObject(className);
 				row.CopyFrom(this);
@@ -53,6 +64,9 @@ namespace Parse
 			ParseObject saved = rows.Find(r => r.objectId == objectId);
 			if (saved == null)
 				return Task.FromException(new ParseException(101, "Object not found for update."));
+			foreach (KeyValuePair<string, long> increment in increments)
+				fields[increment.Key] = Number(saved.fields, increment.Key) + increment.Value;
+			increments.Clear();
 			saved.CopyFrom(this);
 			return Task.CompletedTask;
 		}
@@ -84,6 +98,12 @@ namespace Parse
 				store[className] = rows;
 			}
 			return rows;
+		}
+
+		static long Number(Dictionary<string, object> values, string key)
+		{
+			object value;
+			return values.TryGetValue(key, out value) && value != null ? Convert.ToInt64(value, CultureInfo.InvariantCulture) : 0;
 		}
 
 		internal void CopyFrom(ParseObject source)

@@ -17,6 +17,12 @@ namespace Parse
 
 		public static ParseUser CurrentUser { get; internal set; }
 
+		/// <summary>A query on the users ("_User" rows), e.g. to count those holding a name.</summary>
+		public static ParseQuery<ParseUser> Query
+		{
+			get { return new ParseQuery<ParseUser>(userClassName); }
+		}
+
 		public string Username
 		{
 			get { object name; return fields.TryGetValue("username", out name) ? (string)name : null; }
