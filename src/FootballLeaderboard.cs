@@ -22,6 +22,8 @@ public class FootballLeaderboard : MonoBehaviour {
 	
 	private bool shouldSetResults1;
 	private bool shouldSetResults2;
+	private bool shouldFindParseUserName;
+	private bool shouldShowErrorText;
 	
 	private OnBoardPassengers onBoardPass;
 	private int perspolisResults;
@@ -53,6 +55,16 @@ public class FootballLeaderboard : MonoBehaviour {
 			loadingText.SetActive(false);
 			errorText.SetActive(false);
 		}
+		
+		if(shouldFindParseUserName){
+			shouldFindParseUserName = false;
+			FindParseUserName(Random.Range(1000000,9999999));
+		}
+		
+		if(shouldShowErrorText){
+			shouldShowErrorText = false;
+			ShowErrorText();
+		}
 	}
 	
 	private void Init(){
@@ -65,6 +77,8 @@ public class FootballLeaderboard : MonoBehaviour {
 		shouldSetResults1 = false;
 		shouldSetResults2 = false;
 		shouldSetParseUserName = false;
+		shouldFindParseUserName = false;
+		shouldShowErrorText = false;
 		
 		aniamtionPlayer.Deactivate();
 		loadingText.SetActive(true);
@@ -124,14 +138,17 @@ public class FootballLeaderboard : MonoBehaviour {
 					currentPersons = obj.Get<int>("Passengers");
 					esteghlalResults = currentPersons + myEstPassengersInOneGo;
 					
-					obj["Passengers"] = esteghlalResults;
-					obj.SaveAsync();
-					
-					shouldSetResults1 = true;
+					obj.Increment("Passengers", myEstPassengersInOneGo);
+					obj.SaveAsync().ContinueWith(s => {
+						if(s.IsFaulted)
+							shouldShowErrorText = true;
+						else
+							shouldSetResults1 = true;
+					});
 					break;
 				}
 			}else{
-				ShowErrorText();
+				shouldShowErrorText = true;
 			}
 		});
 		
@@ -143,14 +160,17 @@ public class FootballLeaderboard : MonoBehaviour {
 					currentPersons = obj.Get<int>("Passengers");
 					perspolisResults = currentPersons + myPersPassengersInOneGo;
 					
-					obj["Passengers"] = perspolisResults;
-					obj.SaveAsync();
-					
-					shouldSetResults2 = true;
+					obj.Increment("Passengers", myPersPassengersInOneGo);
+					obj.SaveAsync().ContinueWith(s => {
+						if(s.IsFaulted)
+							shouldShowErrorText = true;
+						else
+							shouldSetResults2 = true;
+					});
 					break;
 				}
 			}else{
-				ShowErrorText();
+				shouldShowErrorText = true;
 			}
 		});
 		
@@ -165,18 +185,20 @@ public class FootballLeaderboard : MonoBehaviour {
 	private void FindParseUserName(int i){
 		Debug.Log(playerName + i);
 		
-		ParseUser.LogInAsync(playerName + i, "password").ContinueWith(t => {
-			if(t.IsFaulted){
+		// A name is taken when any user holds it, whatever that user's password.
+		ParseUser.Query.WhereEqualTo("username", playerName + i).CountAsync().ContinueWith(t => {
+			if(t.IsFaulted || t.Result == 0){
 				parseUserNumber = i;
 				SignUpWithName(playerName + i);
 			}else
-				FindParseUserName(Random.Range(1000000,9999999));
+				shouldFindParseUserName = true;
 		});
 	}
 	
 	private void SaveParseUserNameInPlayerPref(string thisPlayerName){
 		parseUserName = thisPlayerName;
 		PlayerPrefs.SetString(parseUserNameKey, thisPlayerName);
+		MainStatic.instance.userService.SavePassword(thisPlayerName);
 		PlayerPrefs.Save();
 	}
 	
@@ -190,7 +212,7 @@ public class FootballLeaderboard : MonoBehaviour {
 					Debug.Log("Error code: " + parseErr.Code);
 				}
 				
-				ShowErrorText();
+				shouldShowErrorText = true;
 				
 			}else{
 				shouldSetParseUserName = true;
@@ -211,7 +233,7 @@ public class FootballLeaderboard : MonoBehaviour {
 					}
 					
 					Debug.Log("Couldn't log in");
-					ShowErrorText();
+					shouldShowErrorText = true;
 					
 				}else{
 					GetResults();

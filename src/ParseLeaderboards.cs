@@ -20,6 +20,8 @@ public class ParseLeaderboards : MonoBehaviour
 	private bool shouldSetMyScoreLabels;
 	private bool shouldSetMyPassengerLabels;
 	private bool shouldSetMyTyreLabels;
+	private bool shouldFindParseUserName;
+	private bool shouldShowErrorText;
 	
 	private int highScore;
 	private string playerName;
@@ -117,6 +119,12 @@ public class ParseLeaderboards : MonoBehaviour
 			LoginAndSendScore();
 		}
 
+		if(shouldFindParseUserName)
+		{
+			shouldFindParseUserName = false;
+			FindParseUserName(Random.Range(1000000, 9999999));
+		}
+
 		if(shouldSetScoreObjectID)
 		{
 			shouldSetScoreObjectID = false;
@@ -167,6 +175,12 @@ public class ParseLeaderboards : MonoBehaviour
 			tyresMyCard.gameObject.SetActive(true);
 			tyresMyCard.SetLabels(tyresRank, tyreReplaceTime, playerName);
 		}
+
+		if(shouldShowErrorText)
+		{
+			shouldShowErrorText = false;
+			ShowErrorText();
+		}
 	}
 
 	public void SetLeaderboardsInitialState()
@@ -192,6 +206,7 @@ public class ParseLeaderboards : MonoBehaviour
 		hasRetrievedScores = false;
 		hasRetrievedPassengers = false;
 		hasRetrievedTyres = false;
+		shouldShowErrorText = false;
 	}
 
 	// Public Methods
@@ -248,6 +263,9 @@ public class ParseLeaderboards : MonoBehaviour
 		playerLevel = NickNameSettings.Instance.PlayerLevel;
 		passengersDroppedOff = MainStatic.instance.statsManager.GetPassengersDroppedOff();
 		tyreReplaceTime = MainStatic.instance.statsManager.GetTyreReplaceTime();
+		// A high score other than the one sent is sent again.
+		if(MainStatic.instance.statsManager.HighScore != highScore)
+			hasSentScore = false;
 		highScore = MainStatic.instance.statsManager.HighScore;
 
 	}
@@ -263,10 +281,11 @@ public class ParseLeaderboards : MonoBehaviour
 		Debug.Log(playerName + i);
 		string newParseUserName = playerName + i;
 
-		ParseUser.LogInAsync(newParseUserName, "password").ContinueWith(t =>
+		// A name is taken when any user holds it, whatever that user's password.
+		ParseUser.Query.WhereEqualTo("username", newParseUserName).CountAsync().ContinueWith(t =>
 		{
 
-			if(t.IsFaulted)
+			if(t.IsFaulted || t.Result == 0)
 			{
 				Debug.Log("User not found");
 				parseUserNumber = i;
@@ -276,7 +295,7 @@ public class ParseLeaderboards : MonoBehaviour
 			else
 			{
 				Debug.Log("Found!");
-				FindParseUserName(Random.Range(1000000, 9999999));
+				shouldFindParseUserName = true;
 			}
 			
 			return;
@@ -290,6 +309,7 @@ public class ParseLeaderboards : MonoBehaviour
 		parseUserName = thisPlayerName;
 
 		PlayerPrefs.SetString(parseUserNameKey, thisPlayerName);
+		userService.SavePassword(thisPlayerName);
 		PlayerPrefs.Save();
 	}
 
@@ -309,7 +329,7 @@ public class ParseLeaderboards : MonoBehaviour
 							Debug.Log("Error code: " + error.Code);
 						}
 					}
-					ShowErrorText();
+					shouldShowErrorText = true;
 				}
 				else
 				{
@@ -341,7 +361,7 @@ public class ParseLeaderboards : MonoBehaviour
 					}
 
 					Debug.Log("Couldn't log in");
-					ShowErrorText();
+					shouldShowErrorText = true;
 				}
 				else
 				{
@@ -401,7 +421,7 @@ public class ParseLeaderboards : MonoBehaviour
 						}
 
 						Debug.Log("Error: Could not save score");
-						ShowErrorText();
+						shouldShowErrorText = true;
 					}
 					
 					return;
@@ -419,7 +439,7 @@ public class ParseLeaderboards : MonoBehaviour
 				}
 
 				Debug.Log("Couldn't complete retrieve query");
-				ShowErrorText();
+				shouldShowErrorText = true;
 			}
 			return;
 		});
@@ -472,6 +492,7 @@ public class ParseLeaderboards : MonoBehaviour
 				else 
 				{
 					Debug.Log("passengers faulted");
+					shouldShowErrorText = true;
 				}
 				return;
 
@@ -509,6 +530,10 @@ public class ParseLeaderboards : MonoBehaviour
 					numberOfTyresRetrieved = num;
 					GetMyTyreRank();
 					shouldSetTyreLabels = true;
+				}
+				else
+				{
+					shouldShowErrorText = true;
 				}
 
 				return;
@@ -563,7 +588,7 @@ public class ParseLeaderboards : MonoBehaviour
 					}
 
 					Debug.Log("Couldn't get high scores");
-					ShowErrorText();
+					shouldShowErrorText = true;
 				}
 			}
 			);

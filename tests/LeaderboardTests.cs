@@ -44,7 +44,21 @@ public class LeaderboardTests
 		Assert.DoesNotContain("Score Saved", again);
 		Assert.Contains("High scores retrieved", again);
 		Assert.Single(Regex.Matches(again, "Card\\(Clone\\)/Name: Sara"));
+
+		MainStatic.instance.statsManager.HighScore = 600;  // a run's new best, after the board was opened
+		again = Harness.Run("tap LeaderboardsPanel.ExitButtonOnClick", "tap UIManager.LeaderboardButtonOnClick", "wait 1", "tap ParseLeaderboards.ScoresTabOnClick", "screen");
+		Assert.Contains("Scores/Layout/Card(Clone)/Rank: 1\nCanvasStatic/LeaderboardPanel/Scores/Layout/Card(Clone)/Score: 600\n", again);
 		Harness.NoGameExceptions();
+	}
+
+	[Fact]
+	public void TheAccountLogsInWithItsOwnSavedPasswordOnly()
+	{
+		Harness.ToMenu(name: "Sara");
+		Harness.Run("tap UIManager.LeaderboardButtonOnClick", "wait 1");
+		string account = PlayerPrefs.GetString("parseusername");
+		Assert.True(ParseUser.LogInAsync(account, "password").IsFaulted);
+		Assert.False(ParseUser.LogInAsync(account, PlayerPrefs.GetString("parsepassword" + account)).IsFaulted);
 	}
 
 	[Fact]
@@ -87,14 +101,14 @@ public class LeaderboardTests
 	}
 
 	[Fact]
-	public void ANameHeldByAnotherAccountShowsTheError()
+	public void ANameHeldByAnAccountWithItsOwnPasswordIsTakenToo()
 	{
 		Harness.ToMenu(name: "Sara");
-		TakeFirstName("secret");
+		string taken = TakeFirstName("secret");
 		string screen = Harness.Run("tap UIManager.LeaderboardButtonOnClick", "wait 1", "screen");
-		Assert.Contains("Couldn't sign up", screen);
-		Assert.Contains("Error code: 202", screen);
-		Assert.Contains("LeaderboardPanel/ErrorText: Something went wrong, try again", screen);
-		Assert.False(PlayerPrefs.HasKey("parseusername"));
+		Assert.Contains("Found!", screen);
+		Assert.Contains("Sign up success", screen);
+		Assert.NotEqual(taken, PlayerPrefs.GetString("parseusername"));
+		Assert.DoesNotContain("ErrorText", screen);
 	}
 }
