@@ -67,7 +67,8 @@ public class BlackScreen : MonoBehaviour {
 	void Update () {
         if (isChaningAlpha) {
 
-            time += Time.fixedDeltaTime;
+            // Unscaled, so a fade also runs while the game is paused (a restart from the pause panel).
+            time += Time.unscaledDeltaTime;
             // Example: with duration 0.5, t reaches 0.5 after 0.25 s, so alpha is 0.5 on a
             // fade-in. A duration of 0 gives an infinite t and finishes on the first update.
             float t = time / duration;

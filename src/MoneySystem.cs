@@ -109,7 +109,8 @@ public class MoneySystem : MonoBehaviour
 	{
         if (addingCoinLabel.enabled)
         {
-            disappearTime -= Time.fixedDeltaTime;
+            // Unscaled, so the label also goes while the coin shop has the game paused.
+            disappearTime -= Time.unscaledDeltaTime;
             if (disappearTime <= 0f)
             {
                 addingCoinLabel.enabled = false;

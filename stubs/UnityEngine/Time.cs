@@ -17,6 +17,9 @@ namespace UnityEngine
 
 		public static float fixedDeltaTime { get { return EngineHost.FrameTime; } }
 
+		/// <summary>The unscaled length of this frame.</summary>
+		public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
+
 		public static float timeScale
 		{
 			get { return scale; }
