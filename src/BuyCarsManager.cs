@@ -85,6 +85,7 @@ public class BuyCarsManager : MonoBehaviour
 			// Without the persistent MainStatic the screen cannot read its data, so the game is
 			// loaded through the scene manager instead.
 			SceneManager.LoadGame("CarMarketScene"); //Loads the CarMarketScene if the player does not have the static MainStatic in the scene //
+			enabled = false; //So Start does not run before the load
 		}
 	}
 
@@ -554,13 +555,19 @@ public class BuyCarsManager : MonoBehaviour
 		{
 			buyCarsBody.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bodyCrashed; //Sets the body sprite to the crashed Image
 			buyCarsBumper.enabled = true; //Keeps the bumper sprite
-			buyCarsBumper.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bumperCrashedSprites [0]; //Sets the bumper sprite to the broken bumper sprite
+			if (MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites == null || MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites.Length == 0)
+				buyCarsBumper.enabled = false; //A model with no bumper sprites shows no bumper, as a new car does
+			else
+				buyCarsBumper.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bumperCrashedSprites [0]; //Sets the bumper sprite to the broken bumper sprite
 		}
 		else //Otherwise, when the car is fine
 		{
 			buyCarsBody.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bodyNormal; //Sets the body sprite to the normal Image
 			buyCarsBumper.enabled = true; //Keeps the bumper sprite
-			buyCarsBumper.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites [0]; //Sets the bumper sprite to the first Image
+			if (MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites == null || MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites.Length == 0)
+				buyCarsBumper.enabled = false; //A model with no bumper sprites shows no bumper, as a new car does
+			else
+				buyCarsBumper.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites [0]; //Sets the bumper sprite to the first Image
 		}
 
 		//Sets the price of the Used Car//

@@ -30,6 +30,7 @@ public class CassettesManager : MonoBehaviour {
 		// the game is restarted from its scene instead.
 		if(!MainStatic.instance){
 			SceneManager.LoadGame("CarMarketScene");
+			enabled = false; // so Start does not run before the load
 		}
 	}
 	void Start () {

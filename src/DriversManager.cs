@@ -33,6 +33,7 @@ public class DriversManager : MonoBehaviour {
 	void Awake(){
 		if(!MainStatic.instance){
 			SceneManager.LoadGame("CarMarketScene");
+			enabled = false; // so Start does not run before the load
 		}
 	}
 	void Start () {

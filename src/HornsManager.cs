@@ -27,6 +27,7 @@ public class HornsManager : MonoBehaviour {
 	void Awake(){
 		if(!MainStatic.instance){
 			SceneManager.LoadGame("CarMarketScene");
+			enabled = false; // so Start does not run before the load
 		}
 	}
 	void Start () {

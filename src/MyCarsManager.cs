@@ -86,6 +86,7 @@ public class MyCarsManager : MonoBehaviour
         if (!MainStatic.instance)
         {
             SceneManager.LoadGame("CarMarketScene");
+            enabled = false; // so Start does not run before the load
             return;
         }
     }

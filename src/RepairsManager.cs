@@ -62,6 +62,7 @@ public class RepairsManager : MonoBehaviour
         if (!MainStatic.instance)
         {
             SceneManager.LoadGame("CarMarketScene");
+            enabled = false; // so Start does not run before the load
         }
     }
 

@@ -114,6 +114,7 @@ public class StoreManager2 : MonoBehaviour
         if (!MainStatic.instance)
         {
             SceneManager.LoadGame("CarMarketScene");
+            enabled = false; // so Start does not run before the load
         }
     }
 
@@ -361,10 +362,12 @@ public class StoreManager2 : MonoBehaviour
         MainStatic.instance.statsManager.AddItemsBought(1);
         MainStatic.instance.moneySystem.DecreaseCoins(MainStatic.instance.storeDB.drivers[num].price);
         driverLock.SetActive(false);
-        // Writing 0 unlocks the driver for later ShowDriver calls. The card's captured isLocked
-        // stays true until the card is shown again.
+        // Writing 0 unlocks the driver for later ShowDriver calls; the card is wired again as
+        // unlocked, so tapping it again buys nothing.
         PlayerPrefs.SetInt("driver" + num + "islocked", 0);
         PlayerPrefs.SetInt("activedriver", num);
+        driverButton.onClick.RemoveAllListeners();
+        driverButton.onClick.AddListener(() => DriverCardOnClick(num, false));
     }
 
     /// <summary>
@@ -450,6 +453,8 @@ public class StoreManager2 : MonoBehaviour
         // The bought track becomes available at once, without waiting for the music list to
         // reload.
         SoundManager.instance.availableMusic.Add(SoundManager.instance.music[num]);
+        cassetteButton.onClick.RemoveAllListeners();
+        cassetteButton.onClick.AddListener(() => CassetteCardOnClick(num, false));
     }
 
     public void PlayCassetteOnClick(int num)

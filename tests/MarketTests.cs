@@ -325,6 +325,19 @@ public class MarketTests
 	}
 
 	[Fact]
+	public void StoreManagersCardsOfABoughtDriverAndCassetteChargeNoMore()
+	{
+		OpenMarket(1000);
+		StoreManager2.instance.ShowDriver(1);
+		StoreManager2.instance.ShowCassette(3);
+		Harness.Run("tap StoreManager2.DriverCardOnClick", "tap Dialogue.YesButtonOnClick", "tap StoreManager2.DriverCardOnClick", "tap Dialogue.YesButtonOnClick",
+			"tap StoreManager2.CassetteCardOnClick", "tap Dialogue.YesButtonOnClick", "tap StoreManager2.CassetteCardOnClick", "tap Dialogue.YesButtonOnClick");
+		Assert.Equal(1000 - 300 - 250, Harness.Coins);
+		Assert.Single(SoundManager.instance.availableMusic, m => m == SoundManager.instance.music[3]);
+		Harness.NoGameExceptions();
+	}
+
+	[Fact]
 	public void HornsBrowseListenBuyAndChoose()
 	{
 		OpenMarket(200);
