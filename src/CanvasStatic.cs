@@ -41,7 +41,8 @@ public class CanvasStatic : MonoBehaviour
 
     void Awake()
     {
-        if (!_instance)
+        // The lazy lookup may already have found this same canvas; that is no duplicate.
+        if (!_instance || _instance == this)
         {
             _instance = this;
             DontDestroyOnLoad(this);

@@ -316,6 +316,7 @@ public class MainStatic : MonoBehaviour
                 }
             }
 
+            instance.AddCoins(givingCoins, CoinEarnedMethod.Other);
             instance.moreCoinsMenu.Deactivate();
             instance.dialogue.OpenDialogue1Button(string.Empty, thankYouLine);
         }

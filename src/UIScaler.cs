@@ -38,7 +38,7 @@ public abstract class UIScaler : MonoBehaviour
 
 		if (MainStatic.instance.IsAdsRemoved==false && GeneralSettings.Instance.StoreSpecificSetting.supportAdad)
 		{
-			Scale(scaleAmount);
+			Scale(ScaleAmount);
 		}
 	}
 	
@@ -55,7 +55,7 @@ public abstract class UIScaler : MonoBehaviour
 		// Otherwise the interface returns to full size.
 		if (MainStatic.instance.IsAdsRemoved==false && GeneralSettings.Instance.StoreSpecificSetting.supportAdad)
 			{
-				Scale(scaleAmount);
+				Scale(ScaleAmount);
 			}
 		else
 		{
