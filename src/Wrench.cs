@@ -191,9 +191,10 @@ public class Wrench : Tool
                         var curAngle = MathHelper.GetDegrees(f.CamSpacePos, myTransform.position);
                         curAngle = MathHelper.GetDegreeStraight(curAngle);
 
-                        // lastAngle is never reset when rotation starts, so the first Moved after
-                        // snapping can produce one large jump.
-                        var diff = curAngle - lastAngle;
+                        // A new touch only takes the finger's angle, so no turn left from an earlier
+                        // touch jumps in; the change is the shorter way round, so crossing 0 degrees
+                        // is a small step.
+                        var diff = e == TouchAgent.TouchEvent.Touched ? 0 : MathHelper.GetNearestDegreeDiffrence(curAngle, lastAngle);
                         lastAngle = curAngle;
 
                         var screwStiff = snappedScrew.Stiffness;

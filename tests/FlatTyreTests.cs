@@ -81,6 +81,10 @@ public class FlatTyreTests
 		Play("down 600 432|w|move 1248 300|up 1248 300|w");
 		Assert.Equal(WrenchState.OnTheGround, Scene.wrench.State);
 		Assert.Equal(1f, Scene.car.screws[0].Stiffness);
+
+		// On a screw, a new touch and a nudge back across the wrench's right turn nothing.
+		Play("down 600 432|w|move 1248 396|up 1248 396|down 1334 411|move 1334 381|up 1334 381");
+		Assert.Equal(1f, Scene.car.screws[0].Stiffness);
 		Harness.NoGameExceptions();
 	}
 }
