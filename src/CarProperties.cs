@@ -327,6 +327,8 @@ public class CarProperties : MonoBehaviour
         }
         PlayerPrefs.SetFloat(propertyKey[i], propertyCurrent[i]);
         PlayerPrefs.Save();
+        // Reloads the sprites so they match the body state just saved.
+        LoadActiveCar();
     }
 
     /// <summary>

@@ -169,7 +169,7 @@ public class MoneySystem : MonoBehaviour
             float priceK = 0f;
             // The file is read in pairs of lines: the first line is skipped and the second is
             // parsed. Only values in (0, 2] are accepted; otherwise the previous multiplier stays.
-            if (float.TryParse(sr.ReadLine(), out priceK)&&priceK>0f&&priceK<=2f)
+            if (float.TryParse(sr.ReadLine(), NumberStyles.Float, CultureInfo.InvariantCulture, out priceK)&&priceK>0f&&priceK<=2f)
             {
                 BuyCoinMenu.priceK=priceK;
                 if (Debug.isDebugBuild)
@@ -179,7 +179,7 @@ public class MoneySystem : MonoBehaviour
             }
             sr.ReadLine();
             float coinsK = 0f;
-            if (float.TryParse(sr.ReadLine(), out coinsK)&&coinsK>0f&&coinsK<=2f)
+            if (float.TryParse(sr.ReadLine(), NumberStyles.Float, CultureInfo.InvariantCulture, out coinsK)&&coinsK>0f&&coinsK<=2f)
             {
                 BuyCoinMenu.coinsK=coinsK;
                 if (Debug.isDebugBuild)
@@ -199,6 +199,7 @@ public class MoneySystem : MonoBehaviour
         else
         {
             Debug.Log("error fetching prices file, err="+www.error);
+            www.Dispose();
         }
     }
 }

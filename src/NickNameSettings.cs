@@ -73,7 +73,7 @@ public class NickNameSettings : MonoBehaviour
     void importNicknames()
     {
         string path = "D:\\HeyTaxi\\texts\\nicknames-converted.txt";
-        StreamReader reader = new StreamReader(path);
+        using StreamReader reader = new StreamReader(path);
 
         List<string> nicknames = new List<string>();
         List<int> points = new List<int>();

@@ -12,6 +12,10 @@ public class RefreshRotation : MonoBehaviour {
 	}
 
 	void Update () {
+		// Within one step of upright, a stopping arrow is set upright, as steps that do not divide
+		// a full turn never land on it.
+		if(!shouldRotate && Quaternion.Angle(transform.localRotation, Quaternion.identity) < Mathf.Abs(10 * rotationSpeed))
+			transform.localRotation = Quaternion.identity;
 		if(!shouldRotate)
 			if(transform.localRotation == Quaternion.EulerAngles(0,0,0))
 				rotating = false;

@@ -114,7 +114,7 @@ public class SettingPanel : MonoBehaviour
     }
     public void ContactUsButton_Click()
     {
-        Application.OpenURL(string.Format("mailto:{0}?subject=\"{1}\"", GeneralSettings.Instance.SupportEmail, GeneralSettings.Instance.ContactEmailSubject));
+        Application.OpenURL(string.Format("mailto:{0}?subject={1}", GeneralSettings.Instance.SupportEmail, System.Uri.EscapeDataString(GeneralSettings.Instance.ContactEmailSubject)));
     }
     public void CreditsButton_Click()
     {

@@ -53,7 +53,7 @@ public class MenuTests
 		Assert.True(Harness.Find<SettingPanel>().soundEnabledToggle.isOn);
 
 		string log = Harness.Run("tap SettingPanel.ContactUsButton_Click", "tap SettingPanel.CreditsButton_Click", "wait 1");
-		Assert.Contains("Application.OpenURL: mailto:support@localhost?subject=\"Taxi\"", log);
+		Assert.Contains("Application.OpenURL: mailto:support@localhost?subject=Taxi", log);
 		Assert.True(UIManager.instance.credits.contentTransform.anchoredPosition.y > 40f);
 		Harness.Run("wait 11.5");
 		Assert.True(UIManager.instance.credits.contentTransform.anchoredPosition.y < 40f);  // past endY it starts over

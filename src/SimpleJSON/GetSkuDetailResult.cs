@@ -8,7 +8,7 @@ namespace SimpleJSON
 	/// Parsed product-details reply. The product list is set only on success; otherwise only the
 	/// error is set.
 	/// </summary>
-	public class GetSkuDetailResult : MonoBehaviour
+	public class GetSkuDetailResult
 	{
 		bool _success;
 		List<ProductDetail> _products;

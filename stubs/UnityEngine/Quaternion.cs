@@ -50,6 +50,12 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
+		/// <summary>The angle in degrees between two rotations (0 when they compare equal).</summary>
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			return a == b ? 0f : (float)(Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2.0 * Mathf.Rad2Deg);
+		}
+
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
