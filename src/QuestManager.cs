@@ -184,7 +184,11 @@ public class QuestManager : MonoBehaviour
 				// With no saved value, slot i defaults to quest i, so a new player starts on
 				// quests 0, 1 and 2.
 				currentQuestIndexes[i] = PlayerPrefs.GetInt(key, i);
-				realQuests[currentQuestIndexes[i]].SetProgress(PlayerPrefs.GetFloat("qv" + i));
+				// An empty slot (-1) has no progress to load; it gets its quest below.
+				if (currentQuestIndexes[i] != -1)
+				{
+					realQuests[currentQuestIndexes[i]].SetProgress(PlayerPrefs.GetFloat("qv" + i));
+				}
 				if (currentQuestIndexes[i] > maxQuestIndex)
 				{
 					maxQuestIndex = currentQuestIndexes[i];

@@ -72,6 +72,20 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void ASavedEmptySlotTakesTheQuestAfterTheHighestInUse()
+	{
+		Harness.ToMenu();
+		foreach (var saved in new[] { ("q0", 3), ("q1", -1), ("q2", 0) })
+			PlayerPrefs.SetInt(saved.Item1, saved.Item2);
+		PlayerPrefs.Save();
+		Harness.Launch(later: true);
+		Harness.Run("wait 3");
+		Assert.Equal(new[] { 3, 4, 0 }, Quests.currentQuestIndexes);
+		Assert.Equal(QuestType.TakePassengersToDestination, Quests[1].type);
+		Harness.NoGameExceptions();
+	}
+
+	[Fact]
 	public void EachCompletionShowsThePopupInTurn()
 	{
 		Harness.ToMenu();
