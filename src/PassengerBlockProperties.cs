@@ -62,6 +62,8 @@ public class PassengerBlockProperties : EnvironmentObject {
 		hasCheckedToPickup = false;
 		soundPlayed = false;
 		onBoard = false;
+		gettingOn = false;
+		shouldChangeLine = false;
 		characterHolder.localPosition = initialPosition;
 		patch.SetActive(true);
 		glow.SetActive(true);

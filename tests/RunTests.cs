@@ -176,6 +176,17 @@ public class RunTests
 		Assert.Single(Game.onBoardPassengers.passengerPicHolder.Cast<Transform>());
 		Assert.Single(Game.dropOffGenerator.nextDropOffPoints);
 		Assert.Equal(1, MainStatic.instance.statsManager.GetPassengersPickedUp());
+
+		// Restarted while the next one walks to the door at the horn's call, that block goes back to the pool: reused, it waits.
+		string[] restart = { "tap GameManager.PauseButtonOnClick", "tap GameManager.RestartButtonOnClick", "wait 1", "tap CommentPanel.CloseButtonOnClick", "wait 1" };
+		Harness.Run(restart);
+		block = NextPassenger();
+		StopAt(block.myTransform.position.x - 2.5f);
+		Harness.Run("tap Horn.StartHorn", "tap Horn.StopHorn", "wait 0.3");
+		Harness.Run(restart);
+		Place(block, 10f, Game.playerMoveLines.currentLane);
+		Harness.Run("wait 2");
+		Assert.True(block.IsActive && !block.onBoard);
 		Harness.NoGameExceptions();
 	}
 
