@@ -164,7 +164,7 @@ public class DropOffGenerator : ManagerBase
 		
 		foreach(GameObject obj in thisArray)
 		{
-			AddToPool(obj);
+			RemoveDropOffPoint(obj);
 		}
 	}
 }

@@ -198,6 +198,7 @@ public class PassengerGenerator : ManagerBase {
 		// Only active objects are found, so each one is pooled and disabled at most once here.
 		GameObject[] gosWithTag = GameObject.FindGameObjectsWithTag("Passenger");
 		foreach(GameObject go in gosWithTag) {
+			RemovePassenger(go.GetComponent<PassengerBlockProperties>());
 			AddToPool(go.GetComponent<PassengerBlockProperties>());
 		}
 	}

@@ -208,6 +208,13 @@ public class RunTests
 		Assert.Equal(0, Game.onBoardPassengers.NumberOfPassengers);
 		Assert.Equal(Game.scoreManager.dropOffPassengerScore, Game.scoreManager.GetScore());
 		Assert.False(point.gameObject.activeSelf);
+
+		// All back to the pool at once: none stays listed as on the road.
+		Harness.Run("tap PlayerMoveForward.BrakeButtonUp");
+		Board();
+		NextDropOff();
+		Game.dropOffGenerator.ReturnAllToPool();
+		Assert.Empty(Game.dropOffGenerator.activeDropOffs);
 		Harness.NoGameExceptions();
 	}
 
@@ -225,6 +232,10 @@ public class RunTests
 		Assert.True(next.IsActive && !next.onBoard && next.hasCheckedToPickup);
 		Assert.True(Game.hudManager.carFullAnimator.WasTriggered("Enter"));
 		Assert.Equal(MainStatic.instance.storeDB.cars[0].capacity, Game.onBoardPassengers.NumberOfPassengers);
+
+		// All back to the pool at once: none stays listed as on the road.
+		Game.passengerGenerator.ReturnAllToPool();
+		Assert.Empty(Game.passengerGenerator.activePassengers);
 		Harness.NoGameExceptions();
 	}
 
