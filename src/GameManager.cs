@@ -640,11 +640,12 @@ public class GameManager : MonoBehaviour
         if (laneCounter[lane] != 0)
         {
             laneCounter[lane]--;
-        }
-        // Both guards stop the counts from going below zero when removal calls outnumber adds.
-        if (laneCounter[lane] == 0 && numberOfOccupiedLanes != 0)
-        {
-            numberOfOccupiedLanes--;
+            // Both guards stop the counts from going below zero when removal calls outnumber adds;
+            // a lane stops counting as occupied only when its last entry leaves.
+            if (laneCounter[lane] == 0 && numberOfOccupiedLanes != 0)
+            {
+                numberOfOccupiedLanes--;
+            }
         }
     }
 

@@ -134,7 +134,10 @@ public class GameOverPanel : MonoBehaviour {
                 }
                 int thisCount = -1;
                 thisCount = remainingText.IndexOf(@" ", remainingText.Length - lineLength);
-                if (thisCount == -1) break;
+                if (thisCount == -1) {
+                    buffer.Add(remainingText.Trim());
+                    break;
+                }
                 buffer.Add(remainingText.Substring(thisCount).Trim());
                 remainingText = remainingText.Substring(0, thisCount).Trim();
             }

@@ -140,8 +140,8 @@ public class PeopleManager : ManagerBase
                 // rIndex comes from the GetNextPeople call that chose nextPeople, so this removes
                 // that pedestrian's slot.
                 availableIndexes.RemoveAt(rIndex);
-                // When this removal empties the round, nobody spawns this time; the pool refills
-                // and only the mark advances.
+                // When this removal empties the round, the pool refills for the next round and
+                // this last pedestrian still spawns.
                 if (availableIndexes.Count == 0)
                 {
                     if (GameManager.instance.gameMode == GameMode.Football)
@@ -159,7 +159,7 @@ public class PeopleManager : ManagerBase
                         }
                     }
                 }
-                else if (GameManager.instance.isAlive)
+                if (GameManager.instance.isAlive)
                 {
                     {
                         nextPeople.Activate(GameManager.instance.cameraManager.cameraInfo.CameraBounds.xMax + 1.0f, nextLane);
