@@ -30,7 +30,8 @@ public class QuestCompleteWindow : MonoBehaviour {
     public void Activate(string text)
     {
 
-        if (IsActive)
+        // While older messages wait out the gap after hiding, a new one queues behind them.
+        if (IsActive || (queue.Count > 0 && IsInvoking("CheckQueue")))
         {
 
             queue.Add(text);
@@ -64,9 +65,8 @@ public class QuestCompleteWindow : MonoBehaviour {
 
         if (queue.Count > 0)
         {
-            // The window is normally hidden here, so Activate shows the message before it is
-            // removed. If something reopened the window within the second, the message is appended
-            // again and this line drops the earlier copy.
+            // The window is hidden here, since messages that came within the second were queued, so
+            // Activate shows the message before it is removed.
             Activate(queue[0]);
             queue.RemoveAt(0);
         }

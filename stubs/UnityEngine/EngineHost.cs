@@ -388,6 +388,11 @@ namespace UnityEngine
 			invokes.Add(new PendingCall { target = target, animator = animator, method = method, due = Time.timeValue + delay });
 		}
 
+		internal static bool IsInvoking(MonoBehaviour target, string method)
+		{
+			return invokes.Any(p => p.target == (object)target && p.method == method);
+		}
+
 		// ---------------------------------------------------------------- physics
 
 		static void Triggers()

@@ -23,5 +23,8 @@ namespace UnityEngine
 
 		/// <summary>Calls the method of that name on this component after <paramref name="time"/> seconds of scaled time.</summary>
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, null, methodName, time); }
+
+		/// <summary>Whether a call of that name on this component is still waiting to be invoked.</summary>
+		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 	}
 }
