@@ -47,9 +47,9 @@ public class FootballSceneManager : MonoBehaviour
         SetTeam();
 
         if(footballTeam == FootballTeam.Esteghlal)
-            return minibusRedSprite;
-        else
             return minibusBlueSprite;
+        else
+            return minibusRedSprite;
     }
 
 

@@ -569,7 +569,7 @@ public class RunTests
 	{
 		StartRun("Football");
 		Quiet();
-		Assert.Same(FootballSceneManager.instance.minibusRedSprite, Game.carProperties.body.sprite);
+		Assert.Same(FootballSceneManager.instance.minibusBlueSprite, Game.carProperties.body.sprite);  // Esteghlal's blue
 		int fans = 0, refused = 0;
 		while (fans == 0 || refused == 0)
 		{
