@@ -32,6 +32,11 @@ public class Horn : MonoBehaviour
             newHonk = false;
             GameManager.instance.policeFines.Honked();
         }
+        // A quick tap left playing by StopHorn is stopped once it has played minHornTime.
+        if (!isHonking && SoundManager.instance.hornSource.isPlaying && Time.time - hornStartTime > minHornTime)
+        {
+            SoundManager.instance.StopHornSound();
+        }
     }
 
     public void StartHorn()
@@ -50,7 +55,8 @@ public class Horn : MonoBehaviour
     public void StopHorn()
     {
         isHonking = false;
-        // A quick tap keeps playing at least minHornTime. A short press is not cut off here.
+        // A quick tap keeps playing at least minHornTime. A short press is not cut off here but in
+        // Update.
         if (Time.time - hornStartTime > minHornTime)
         {
             SoundManager.instance.StopHornSound();

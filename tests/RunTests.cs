@@ -235,6 +235,7 @@ public class RunTests
 		Assert.Equal(sham - Game.carProperties.shamHornReduceAmount, Game.carProperties.propertyCurrent[(int)PlayerProperty.Sham]);
 		float carX = car.myTransform.position.x;
 		Harness.Run("wait 0.5");
+		Assert.False(SoundManager.instance.hornSource.isPlaying);  // the quick tap's horn stops after minHornTime
 		Assert.DoesNotContain("Car Not Rushing", log);
 		Assert.True(car.myTransform.position.x - carX > car.speed * 0.5f + 1f);
 
