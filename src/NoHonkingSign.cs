@@ -21,10 +21,20 @@ public class NoHonkingSign : Obstacle {
         SetLastX();
 	}
 
+    new protected void Update()
+    {
+        base.Update();
+        // Counts the frames the horn sounds while the sign is out; only zero is read on
+        // deactivation.
+        if (GameManager.instance.horn.isHonking)
+        {
+            numberOfHonks++;
+        }
+    }
+
     public override void Activating()
     {
         GameManager.instance.obstacleManager.AddObstacle(this);
-        // Nothing shown increments this, so only the initial zero is read on deactivation.
         numberOfHonks = 0;
         GameManager.instance.noHonking = true;
     }

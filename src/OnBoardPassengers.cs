@@ -510,8 +510,13 @@ public class OnBoardPassengers : MonoBehaviour {
 	}
 
 	private bool IsAnotherOneOfThisTypeAboard(string peopleName) {
-		// Only nextDropOffPoints are searched; activeDropOffs are not.
+		// A passenger aboard has a point either still queued or already on the road.
 		foreach(DropOffPoint dp in dropOffManager.nextDropOffPoints) {
+			if(MainStatic.instance.storeDB.passengers[dp.passengerNum].passName == peopleName) {
+				return true;
+			}
+		}
+		foreach(DropOffPoint dp in dropOffManager.activeDropOffs) {
 			if(MainStatic.instance.storeDB.passengers[dp.passengerNum].passName == peopleName) {
 				return true;
 			}

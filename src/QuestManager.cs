@@ -566,7 +566,7 @@ public class QuestManager : MonoBehaviour
 	
 	public void PickUpVIPPassenger()
 	{
-		_AddProgressForTypes(1, QuestType.PickUpVIPPassenger, QuestType.PickUpPassengersOneGame);	
+		_AddProgressForTypes(1, QuestType.PickUpVIPPassenger, QuestType.PickUpVIPPassengerOneGame);	
 	}
 	
 	public void TakePassengersToDestination(PassengerArrowColor color)

@@ -18,6 +18,12 @@ public class QuestTests
 	static void Pool(params Quest[] quests)
 	{
 		Harness.ToMenu();
+		PoolHere(quests);
+	}
+
+	/// <summary>The same in the scene open now.</summary>
+	static void PoolHere(params Quest[] quests)
+	{
 		GameObject go = Build.Obj("QuestManager", null, false);
 		QuestManager manager = go.AddComponent<QuestManager>();
 		manager.quests = quests;
@@ -104,6 +110,43 @@ public class QuestTests
 		Assert.Equal(2, Quests[0].Progress);
 		Assert.Equal(1, Quests[1].Progress);
 		Assert.Equal(0, Quests[2].Progress);                    // no obstacle named: never counts
+		Harness.NoGameExceptions();
+	}
+
+	[Fact]
+	public void RunEventsMoveTheirOwnQuests()
+	{
+		RunTests.StartRun();
+		foreach (ManagerBase m in new ManagerBase[] { Game.obstacleManager, Game.carsManager, Game.peopleManager, Game.coinManager, Game.passengerGenerator })
+			m.Disable();
+		PoolHere(Q(QuestType.DontHornNearDontHornSign, 2), Q(QuestType.PickUpVIPPassengerOneGame, 1),
+			Q(QuestType.PickUpMultipleSamePassengersAtSameTime, 1, (int)PeopleType.Paperboy));
+		Quests.PickUpVIPPassenger();
+		Assert.Equal(1, Quests[1].Progress);
+
+		// A second paperboy boards while the first one's drop-off is on the road.
+		PassengerBlockProperties[] boys = Game.passengerGenerator.GetComponentsInChildren<PassengerBlockProperties>(true)
+			.Where(b => !b.IsActive && b.type == PeopleType.Paperboy).ToArray();
+		foreach (PassengerBlockProperties boy in boys)
+		{
+			if (boy != boys[0]) RunTests.NextDropOff();
+			boy.Activate(Game.player.transform.position.x + 5f, Game.playerMoveLines.currentLane);
+			RunTests.StopAt(boy.myTransform.position.x);
+			Harness.Run("wait 1.5", "tap PlayerMoveForward.BrakeButtonUp");
+			Assert.True(boy.onBoard);
+		}
+		Assert.Equal(1, Quests[2].Progress);
+
+		// Honking under the no-honking sign loses its quest; passing it quietly wins it.
+		NoHonkingSign sign = Game.obstacleManager.obstacles.OfType<NoHonkingSign>().First();
+		sign.Activate(Game.player.transform.position.x + 8f, 0);
+		Harness.Run("tap Horn.StartHorn", "wait 0.2", "tap Horn.StopHorn");
+		sign.Deactivate();
+		Assert.Equal(0, Quests[0].Progress);
+		sign.Activate(Game.player.transform.position.x + 8f, 0);
+		Harness.Run("wait 0.2");
+		sign.Deactivate();
+		Assert.Equal(1, Quests[0].Progress);
 		Harness.NoGameExceptions();
 	}
 
