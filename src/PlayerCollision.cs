@@ -156,12 +156,13 @@ public class PlayerCollision : MonoBehaviour {
                 }else if (obs.type == ObstacleType.Crossroads)
                 {
                     other.GetComponent<Crossroads>().CheckTrafficLights();
-                }else if (obs.type == ObstacleType.Car)
+                }else if (obs.type == ObstacleType.Car && !gameManager.playerMoveForward.carOff)
                 {
                     CheckGuilty(other.GetComponent<StreetCar>());
 
-                    // Touching a street car always runs the crash, whoever was at fault.
-                    // CheckGuilty only decides the health loss and the quest report.
+                    // Touching a street car always runs the crash, whoever was at fault, once: the
+                    // crash switches the car off, and a chase leaves the run going with the cars
+                    // still touching. CheckGuilty only decides the health loss and the quest report.
                     GameOver();
                 }
             }
