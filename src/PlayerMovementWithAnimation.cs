@@ -109,8 +109,10 @@ public class PlayerMovementWithAnimation : MonoBehaviour {
 
     public void ResetPosition()
     {
+        // Undoes the lane's scale change, 0.1 per lane away from the middle.
+        transform.localScale += new Vector3(0.1f, 0.1f, 0) * (2 - correctLane);
         correctLane = 2;
-        // Returns to the middle lane at once. Scale is not reset.
+        // Returns to the middle lane at once.
         transform.position = lanePosition[1];
     }
 }
