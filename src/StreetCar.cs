@@ -58,7 +58,8 @@ public class StreetCar : Obstacle
 
 	protected void Start()
 	{
-		CurrentSpeed = speed;
+		// A car's first activation runs Activating before Start, so a fixed car stays stopped here too.
+		CurrentSpeed = isFixed ? 0 : speed;
 		obstructed = false;
 		braking = false;
 		brakeAmount = 0;
@@ -94,7 +95,7 @@ public class StreetCar : Obstacle
 		braking = false;
 		brakeAmount = 0;
 		obstructed = false;
-		CurrentSpeed = speed;
+		CurrentSpeed = isFixed ? 0 : speed;
 
 		SetAppearances ();
 

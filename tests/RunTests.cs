@@ -369,6 +369,13 @@ public class RunTests
 		Assert.False(Game.isAlive);
 		Harness.Run("wait 1");
 		Assert.True(Game.gameOverPanel.gameObject.activeSelf);
+
+		// A car sent out fixed stands where it is put.
+		StreetCar standing = Game.carsManager.poolTransform.GetComponentsInChildren<StreetCar>(true).First(c => !c.IsActive);
+		standing.Activate(X + 10f, (Game.playerMoveLines.currentLane + 1) % 4, true);
+		float standingX = standing.myTransform.position.x;
+		Harness.Run("wait 0.5");
+		Assert.Equal(standingX, standing.myTransform.position.x);
 		Harness.NoGameExceptions();
 	}
 
