@@ -84,7 +84,7 @@ public class Thief : MonoBehaviour
 		SetPositionAndScale(Lane);
 
 		isAlive = true;
-		isRunning = stealedYet = false;
+		isRunning = stealedYet = changingLine = false;
 		myGameObject.SetActive(true);
 	}
 
@@ -216,9 +216,9 @@ public class Thief : MonoBehaviour
 				if (percent < 1.0f)
 				{
 					percent = fallingCurve.Evaluate(percent);
-                    // Uses fixedDeltaTime with curve-scaled chase speed; movement stops once
+                    // Uses deltaTime with curve-scaled chase speed; movement stops once
                     // percent reaches 1.
-                    myTransform.position += new Vector3(Time.fixedDeltaTime * chaseSpeed * percent, 0);
+                    myTransform.position += new Vector3(Time.deltaTime * chaseSpeed * percent, 0);
 				}
 			}
             // Removed once 6 units behind the camera's left edge.

@@ -464,6 +464,17 @@ public class RunTests
 		Assert.DoesNotContain(oldMan, Game.peopleManager.activePeople);
 		Assert.False(thief.IsAlive);
 		Assert.Equal(Game.scoreManager.catchThiefScore, Game.scoreManager.GetScore());
+
+		// Put away in the middle of a lane change, the thief starts its next robbery in its pedestrian's lane.
+		People next = Place(Game.peopleManager.people.First(p => p != oldMan && p != boy), 10f, 2);
+		thief.Activate(next);
+		ParkedCarObstacle parked = Place(Obstacle<ParkedCarObstacle>(), 15f, 2);
+		Harness.Run("wait 0.1");
+		thief.Deactivate();
+		parked.Deactivate();
+		thief.Activate(next);
+		Harness.Run("wait 1");
+		Assert.Equal(2, thief.Lane);
 		Harness.NoGameExceptions();
 	}
 
