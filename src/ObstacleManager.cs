@@ -86,9 +86,10 @@ public class ObstacleManager : ManagerBase
                     return;
                 }
             }
-            // Redraws instead of spawning, without moving the meter mark, so another candidate is
-            // tried next frame.
-            if (nextObstacle.type == ObstacleType.Police && GameManager.instance.carsManager.IsRescueVehicleActive)
+            // Police wait out a rescue vehicle or a suspicious car: redraws instead of spawning,
+            // without moving the meter mark, so another candidate is tried next frame.
+            if (nextObstacle.type == ObstacleType.Police && (GameManager.instance.carsManager.IsRescueVehicleActive ||
+                (GameManager.instance.gameMode == GameMode.Police && PoliceSceneManager.instance.isSuspicousCarActive)))
             {
                 nextObstacle = GetNextObstacle();
                 nextLane = FindObstacleLane();

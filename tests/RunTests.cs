@@ -446,6 +446,30 @@ public class RunTests
 	}
 
 	[Fact]
+	public void PoliceMode_NoPoliceCarComesWhileASuspectIsOnTheRoad()
+	{
+		StartRun("Police");
+		Quiet();
+		ToLane(2);
+		SuspiciousCar suspect = Obstacle<SuspiciousCar>();
+		ObstacleManager manager = Game.obstacleManager;
+		manager.minMeter = manager.maxMeter = 1f;
+		manager.Enable();
+		for (int spawned = 0; spawned < 100; Harness.Run("wait 0"))
+		{
+			if (!suspect.IsActive) Place(suspect, 20f, 0);
+			foreach (Obstacle o in manager.activeObstacles.Where(o => o != suspect).ToList())
+			{
+				Assert.NotEqual(ObstacleType.Police, o.type);
+				o.Deactivate();
+				spawned++;
+			}
+		}
+		Assert.True(Game.isAlive);
+		Harness.NoGameExceptions();
+	}
+
+	[Fact]
 	public void Job29_PedestriansTakeFright_TheThiefRobsAndIsCaught()
 	{
 		StartRun();
