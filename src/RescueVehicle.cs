@@ -112,7 +112,8 @@ public class RescueVehicle : Obstacle
 			{
 				Lane = nextLine;
 				Vector3 newPos = GameManager.instance.GetLanePosition( Lane);
-				newPos.x = myTransform.position.x;
+				// SetPosition shifts x by leftX and the generation offset, so those are taken off first.
+				newPos.x = myTransform.position.x + leftX - GameManager.instance.generationOffset;
 				SetPosition( newPos);
 			}
 		}
