@@ -257,6 +257,7 @@ public class RunTests
 		Assert.Equal(sham - Game.carProperties.shamHornReduceAmount, Game.carProperties.propertyCurrent[(int)PlayerProperty.Sham]);
 		float carX = car.myTransform.position.x;
 		Harness.Run("wait 0.5");
+		Assert.False(SoundManager.instance.hornSource.isPlaying);  // the quick tap's horn stops after minHornTime
 		Assert.DoesNotContain("Car Not Rushing", log);
 		Assert.True(car.myTransform.position.x - carX > car.speed * 0.5f + 1f);
 
@@ -390,6 +391,13 @@ public class RunTests
 		Assert.False(Game.isAlive);
 		Harness.Run("wait 1");
 		Assert.True(Game.gameOverPanel.gameObject.activeSelf);
+
+		// A car sent out fixed stands where it is put.
+		StreetCar standing = Game.carsManager.poolTransform.GetComponentsInChildren<StreetCar>(true).First(c => !c.IsActive);
+		standing.Activate(X + 10f, (Game.playerMoveLines.currentLane + 1) % 4, true);
+		float standingX = standing.myTransform.position.x;
+		Harness.Run("wait 0.5");
+		Assert.Equal(standingX, standing.myTransform.position.x);
 		Harness.NoGameExceptions();
 	}
 
@@ -460,6 +468,30 @@ public class RunTests
 	}
 
 	[Fact]
+	public void PoliceMode_NoPoliceCarComesWhileASuspectIsOnTheRoad()
+	{
+		StartRun("Police");
+		Quiet();
+		ToLane(2);
+		SuspiciousCar suspect = Obstacle<SuspiciousCar>();
+		ObstacleManager manager = Game.obstacleManager;
+		manager.minMeter = manager.maxMeter = 1f;
+		manager.Enable();
+		for (int spawned = 0; spawned < 100; Harness.Run("wait 0"))
+		{
+			if (!suspect.IsActive) Place(suspect, 20f, 0);
+			foreach (Obstacle o in manager.activeObstacles.Where(o => o != suspect).ToList())
+			{
+				Assert.NotEqual(ObstacleType.Police, o.type);
+				o.Deactivate();
+				spawned++;
+			}
+		}
+		Assert.True(Game.isAlive);
+		Harness.NoGameExceptions();
+	}
+
+	[Fact]
 	public void Job29_PedestriansTakeFright_TheThiefRobsAndIsCaught()
 	{
 		StartRun();
@@ -478,6 +510,17 @@ public class RunTests
 		Assert.DoesNotContain(oldMan, Game.peopleManager.activePeople);
 		Assert.False(thief.IsAlive);
 		Assert.Equal(Game.scoreManager.catchThiefScore, Game.scoreManager.GetScore());
+
+		// Put away in the middle of a lane change, the thief starts its next robbery in its pedestrian's lane.
+		People next = Place(Game.peopleManager.people.First(p => p != oldMan && p != boy), 10f, 2);
+		thief.Activate(next);
+		ParkedCarObstacle parked = Place(Obstacle<ParkedCarObstacle>(), 15f, 2);
+		Harness.Run("wait 0.1");
+		thief.Deactivate();
+		parked.Deactivate();
+		thief.Activate(next);
+		Harness.Run("wait 1");
+		Assert.Equal(2, thief.Lane);
 		Harness.NoGameExceptions();
 	}
 
@@ -591,7 +634,7 @@ public class RunTests
 	{
 		StartRun("Football");
 		Quiet();
-		Assert.Same(FootballSceneManager.instance.minibusRedSprite, Game.carProperties.body.sprite);
+		Assert.Same(FootballSceneManager.instance.minibusBlueSprite, Game.carProperties.body.sprite);  // Esteghlal's blue
 		int fans = 0, refused = 0;
 		while (fans == 0 || refused == 0)
 		{
