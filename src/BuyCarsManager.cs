@@ -546,6 +546,7 @@ public class BuyCarsManager : MonoBehaviour
 
 		//Sets the body sprite according to the damage//
 
+		bool noBumperSprites = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites == null || MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites.Length == 0;
 		if (StoreManager2.instance.usedCars [num].health < MainStatic.instance.brokenThreshold) //If the car is totally crashed
 		{
 			buyCarsBody.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bodyBroken; //Sets the body sprite to the smashed Image
@@ -555,7 +556,7 @@ public class BuyCarsManager : MonoBehaviour
 		{
 			buyCarsBody.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bodyCrashed; //Sets the body sprite to the crashed Image
 			buyCarsBumper.enabled = true; //Keeps the bumper sprite
-			if (MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites == null || MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites.Length == 0)
+			if (noBumperSprites)
 				buyCarsBumper.enabled = false; //A model with no bumper sprites shows no bumper, as a new car does
 			else
 				buyCarsBumper.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bumperCrashedSprites [0]; //Sets the bumper sprite to the broken bumper sprite
@@ -564,7 +565,7 @@ public class BuyCarsManager : MonoBehaviour
 		{
 			buyCarsBody.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars[num].model].bodyNormal; //Sets the body sprite to the normal Image
 			buyCarsBumper.enabled = true; //Keeps the bumper sprite
-			if (MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites == null || MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites.Length == 0)
+			if (noBumperSprites)
 				buyCarsBumper.enabled = false; //A model with no bumper sprites shows no bumper, as a new car does
 			else
 				buyCarsBumper.sprite = MainStatic.instance.storeDB.cars [StoreManager2.instance.usedCars [num].model].bumperSprites [0]; //Sets the bumper sprite to the first Image
