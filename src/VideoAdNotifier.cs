@@ -52,11 +52,11 @@ public class VideoAdNotifier : MonoBehaviour
 		InterestialAdManager.Instance.ShowAd (_Done);
 	}
 
-	void _Done (AdShowResult obj,string sysName) 
+	void _Done (AdShowResult result,string sysName) 
 	{
 		// Coins are granted only when the ad was shown or led to an install. Any other result
 		// gives nothing.
-		if (obj==AdShowResult.Showed || obj == AdShowResult.Installed) 
+		if (result==AdShowResult.Showed || result == AdShowResult.Installed) 
 		{
 			MainStatic.instance.AddCoins (coins, CoinEarnedMethod.Other);
 		}
