@@ -223,9 +223,7 @@ public class FootballLeaderboard : MonoBehaviour {
 	
 	private void LoginAndGetResults(){
 		if(ParseUser.CurrentUser == null){
-			Task<ParseUser> thisTask = null;
-			thisTask = MainStatic.instance.userService.Login(parseUserName);
-			thisTask.ContinueWith(t => {
+			MainStatic.instance.userService.Login(parseUserName).ContinueWith(t => {
 				if (t.IsFaulted) {
 					foreach(var err in t.Exception.InnerExceptions){
 						var parseErr = (Parse.ParseException) err;

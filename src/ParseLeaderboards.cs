@@ -344,10 +344,7 @@ public class ParseLeaderboards : MonoBehaviour
 
 	void LoginAndSendScore()
 	{
-		Task<ParseUser> thisTask = null;
-		thisTask = userService.Login(parseUserName);
-
-		thisTask.ContinueWith(t =>
+		userService.Login(parseUserName).ContinueWith(t =>
 			{
 				if(t.IsFaulted)
 				{

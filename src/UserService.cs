@@ -21,12 +21,9 @@ public class UserService : MonoBehaviour
 	
 	public Task<ParseUser> Login(string userName)
 	{
-		Task<ParseUser> thisTask = null;
-		
 		Debug.Log ("Logging in..");
 		
-		thisTask = ParseUser.LogInAsync(userName, PlayerPrefs.GetString(passwordKey + userName, defaultPassword));
-		return thisTask;
+		return ParseUser.LogInAsync(userName, PlayerPrefs.GetString(passwordKey + userName, defaultPassword));
 	}
 	
 	public Task Signup(string userName)
