@@ -136,27 +136,27 @@ public class BuyCarsManager : MonoBehaviour
 
 	public void MyCarsTabOnClick() //Used to change the UI to MyCars Tab
 	{
-		SceneManager.LoadMarketScene (5); //Loads the MyCars Scene
+		SceneManager.LoadMarketScene (SceneManager.myCarsSceneNumber); //Loads the MyCars Scene
 	}
 
 	public void RepairshopOnClick() //Used to switch to the Repairshop Scene
 	{
-		SceneManager.LoadMarketScene(6); //Loads the Repairshop Scene
+		SceneManager.LoadMarketScene(SceneManager.repairsSceneNumber); //Loads the Repairshop Scene
 	}
 
 	public void DriversTabOnClick() //Used to switch to the Drivers Tab
 	{
-		SceneManager.LoadMarketScene(8); //Loads the Drivers Tab
+		SceneManager.LoadMarketScene(SceneManager.driversSceneNumber); //Loads the Drivers Tab
 	}
 
 	public void CassettesTabOnClick() //Used to switch to the Cassettes Tab
 	{
-		SceneManager.LoadMarketScene(9); //Loads the Cassettes Tab
+		SceneManager.LoadMarketScene(SceneManager.cassettesSceneNumber); //Loads the Cassettes Tab
 	}
 
 	public void HornsTabOnClick() //Used to switch to the Horns Tab
 	{
-		SceneManager.LoadMarketScene(10); //Loads the Horns Tab
+		SceneManager.LoadMarketScene(SceneManager.hornsSceneNumber); //Loads the Horns Tab
 	}
 
 	//

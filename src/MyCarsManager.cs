@@ -159,27 +159,27 @@ public class MyCarsManager : MonoBehaviour
     /// </summary>
     public void RepairshopOnClick()
     {
-        SceneManager.LoadMarketScene(6);
+        SceneManager.LoadMarketScene(SceneManager.repairsSceneNumber);
     }
 
     public void BuyCarsTabOnClick()
     {
-        SceneManager.LoadMarketScene(7);
+        SceneManager.LoadMarketScene(SceneManager.buyCarsSceneNumber);
     }
 
     public void DriversTabOnClick()
     {
-        SceneManager.LoadMarketScene(8);
+        SceneManager.LoadMarketScene(SceneManager.driversSceneNumber);
     }
 
     public void CassettesTabOnClick()
     {
-        SceneManager.LoadMarketScene(9);
+        SceneManager.LoadMarketScene(SceneManager.cassettesSceneNumber);
     }
 
     public void HornsTabOnClick()
     {
-        SceneManager.LoadMarketScene(10);
+        SceneManager.LoadMarketScene(SceneManager.hornsSceneNumber);
     }
 
     #endregion

@@ -82,27 +82,27 @@ public class RepairsManager : MonoBehaviour
 
     public void MyCarsTabOnClick()
     {
-        SceneManager.LoadMarketScene(5);
+        SceneManager.LoadMarketScene(SceneManager.myCarsSceneNumber);
     }
 
     public void BuyCarsTabOnClick()
     {
-        SceneManager.LoadMarketScene(7);
+        SceneManager.LoadMarketScene(SceneManager.buyCarsSceneNumber);
     }
 
     public void DriversTabOnClick()
     {
-        SceneManager.LoadMarketScene(8);
+        SceneManager.LoadMarketScene(SceneManager.driversSceneNumber);
     }
 
     public void CassettesTabOnClick()
     {
-        SceneManager.LoadMarketScene(9);
+        SceneManager.LoadMarketScene(SceneManager.cassettesSceneNumber);
     }
 
     public void HornsTabOnClick()
     {
-        SceneManager.LoadMarketScene(10);
+        SceneManager.LoadMarketScene(SceneManager.hornsSceneNumber);
     }
 
     /// <summary>
