@@ -98,7 +98,7 @@ public class BuyCarsManager : MonoBehaviour
 
 		//SPECIAL OFFER//
 
-		if (MainStatic.instance.specialOfferManager.currentOffer == 0 && MainStatic.instance.specialOfferManager.itemNumber != -1) //If the player has an offer for the buy cars menu and also is not freshly loaded
+		if (MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Car && MainStatic.instance.specialOfferManager.itemNumber != -1) //If the player has an offer for the buy cars menu and also is not freshly loaded
 		{
 			isInOffer = true;
 

@@ -39,7 +39,7 @@ public class CassettesManager : MonoBehaviour {
 
 		// Offer type 5 marks a cassette offer; itemNumber -1 means no item is chosen, so the offer
 		// is ignored.
-		if(MainStatic.instance.specialOfferManager.currentOffer == 5 &&
+		if(MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Cassette &&
 			MainStatic.instance.specialOfferManager.itemNumber != -1){
 			isInOffer = true;
 			offerItem = MainStatic.instance.specialOfferManager.itemNumber;

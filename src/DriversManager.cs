@@ -44,7 +44,7 @@ public class DriversManager : MonoBehaviour {
 		int currentDriverinStat = PlayerPrefs.GetInt("activedriver");
 
 		// Offer type 4 marks a driver offer.
-		if(MainStatic.instance.specialOfferManager.currentOffer == 4 &&
+		if(MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Driver &&
 			MainStatic.instance.specialOfferManager.itemNumber != -1){
 			isInOffer = true;
 			offerItem = MainStatic.instance.specialOfferManager.itemNumber;

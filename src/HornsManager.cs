@@ -44,7 +44,7 @@ public class HornsManager : MonoBehaviour {
 		}
 
 		// Offer type 6 marks a horn offer.
-		if(MainStatic.instance.specialOfferManager.currentOffer == 6 &&
+		if(MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Horn &&
 			MainStatic.instance.specialOfferManager.itemNumber != -1){
 			isInOffer = true;
 			offerItem = MainStatic.instance.specialOfferManager.itemNumber;

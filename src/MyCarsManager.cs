@@ -105,7 +105,7 @@ public class MyCarsManager : MonoBehaviour
             // lets setup our offer
             offerModel = StoreManager2.instance.savedCars[StoreManager2.instance.currentCar].model;
 
-            if (MainStatic.instance.specialOfferManager.currentOffer == 1)
+            if (MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Bumper)
             {
                 // offer is bumper
                 SetOffer();
@@ -117,7 +117,7 @@ public class MyCarsManager : MonoBehaviour
                 offerText.text = "ﻪﻜﺳ " + string.Format("{0:#,###0}", offerPrice);
                 BumperViewOnClick(offerItem);
             }
-            else if (MainStatic.instance.specialOfferManager.currentOffer == 2)
+            else if (MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Spoiler)
             {
                 // offer is spoiler
                 SetOffer();
@@ -126,7 +126,7 @@ public class MyCarsManager : MonoBehaviour
                 offerText.text = "ﻪﻜﺳ " + string.Format("{0:#,###0}", offerPrice);
                 SpoilerViewOnClick(offerItem);
             }
-            else if (MainStatic.instance.specialOfferManager.currentOffer == 3)
+            else if (MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Tyre)
             {
                 // offer is tyre
                 SetOffer();
@@ -689,7 +689,7 @@ public class MyCarsManager : MonoBehaviour
         // An item is marked as the offer only when the offer is still active, the index and model
         // match, and the offer kind is bumper (1).
         if(isInOffer && num == offerItem && model == offerModel &&
-            MainStatic.instance.specialOfferManager.currentOffer == 1)
+            MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Bumper)
         {
             offerLabel.SetActive(true);
             isOfferItem = true;
@@ -863,7 +863,7 @@ public class MyCarsManager : MonoBehaviour
         bool isOfferItem = false;
 
         if (isInOffer && num == offerItem && model == offerModel &&
-            MainStatic.instance.specialOfferManager.currentOffer == 2)
+            MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Spoiler)
         {
             offerLabel.SetActive(true);
             isOfferItem = true;
@@ -1014,7 +1014,7 @@ public class MyCarsManager : MonoBehaviour
 
         bool isOfferItem = false;
 
-        if (isInOffer && num == offerItem && MainStatic.instance.specialOfferManager.currentOffer == 3)
+        if (isInOffer && num == offerItem && MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Tyre)
         {
             offerLabel.SetActive(true);
             isOfferItem = true;
