@@ -272,9 +272,7 @@ public class StoreManager2 : MonoBehaviour
     public void SetupDrivers()
     {
         // Missing key reads as 0, so the first driver is shown by default.
-        int num = PlayerPrefs.GetInt("activedriver");
-
-        currentDriver = num;
+        currentDriver = PlayerPrefs.GetInt("activedriver");
 
     }
 
