@@ -41,7 +41,7 @@ public class DriversManager : MonoBehaviour {
 		StoreManager2.instance.SetupNormalBackground();
 
 		// Without a saved choice this reads 0, so the first driver is shown.
-		int currentDriverinStat = PlayerPrefs.GetInt("activedriver");
+		int activeDriver = PlayerPrefs.GetInt("activedriver");
 
 		// Offer type 4 marks a driver offer.
 		if(MainStatic.instance.specialOfferManager.currentOffer == (int)OfferableObject.Driver &&
@@ -54,7 +54,7 @@ public class DriversManager : MonoBehaviour {
 		}
 		else{
 			isInOffer = false;
-			currentDriver = currentDriverinStat;
+			currentDriver = activeDriver;
 		}
 		ShowDriver(currentDriver);
 	}

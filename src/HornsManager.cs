@@ -35,9 +35,9 @@ public class HornsManager : MonoBehaviour {
 		StoreManager2.instance.SetupNormalBackground();
 
 		// Matched by name; with no match currentHorn stays 0.
-		string currentStringInStat = PlayerPrefs.GetString("activehorn");
+		string activeHornName = PlayerPrefs.GetString("activehorn");
 		for(int i=0; i<MainStatic.instance.storeDB.horns.Length; i++){
-			if(MainStatic.instance.storeDB.horns[i].name == currentStringInStat){
+			if(MainStatic.instance.storeDB.horns[i].name == activeHornName){
 				currentHorn = i;
 				break;
 			}
