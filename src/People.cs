@@ -134,7 +134,7 @@ public class People : EnvironmentObject {
         {
             GameManager.instance.peopleManager.RemovePeople(this);
         }
-        else if (isJumper == 2)
+        else if (isJumper == Jump.GoingDown)
         {
             Destroy(this.gameObject);
         }
