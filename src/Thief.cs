@@ -15,7 +15,7 @@ public class Thief : MonoBehaviour
 	private float chaseSpeed;
     private float topSpeed;
 	/// <summary>
-	/// Not read in the shown code.
+	/// Not read anywhere.
 	/// </summary>
 	float[] scales = new float[]
 		{
