@@ -652,11 +652,8 @@ public class GameManager : MonoBehaviour
 
     public Vector2 WorldPointToScreenPoint(Vector3 worldPoint)
     {
-        var Rect = canvasTransform;
-        var Camera = mainCamera;
-
-        var viewportPosition = Camera.WorldToViewportPoint(worldPoint);
-        var canvasRect = Rect;
+        var viewportPosition = mainCamera.WorldToViewportPoint(worldPoint);
+        var canvasRect = canvasTransform;
         // Converts a viewport point to canvas coordinates centred on the canvas middle. For
         // example, x 0.75 on an 800-wide canvas gives 200.
         var v2 = new Vector2((viewportPosition.x * canvasRect.sizeDelta.x) - canvasRect.sizeDelta.x * .5f,
