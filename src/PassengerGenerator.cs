@@ -158,9 +158,9 @@ public class PassengerGenerator : ManagerBase {
 		return null;
 	}
 
-	public void AddToPool(PassengerBlockProperties obstacle) {
-		passengerPool.Add(obstacle);
-		obstacle.gameObject.SetActive(false);
+	public void AddToPool(PassengerBlockProperties passenger) {
+		passengerPool.Add(passenger);
+		passenger.gameObject.SetActive(false);
 	}
 
 	void ConstructPassengerPool() {
