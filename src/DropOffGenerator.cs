@@ -140,10 +140,10 @@ public class DropOffGenerator : ManagerBase
 		}
 	}
 	
-	public void AddToPool(GameObject obstacle)
+	public void AddToPool(GameObject dropOffPoint)
 	{
-		dropOffPool.Add(obstacle);
-		obstacle.SetActive(false);
+		dropOffPool.Add(dropOffPoint);
+		dropOffPoint.SetActive(false);
 	}
 
 	private void ConstructPool()
