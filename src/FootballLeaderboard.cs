@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 using Parse;
-using System.Threading.Tasks;
 using System.Collections.Generic;
 
 public class FootballLeaderboard : MonoBehaviour {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Parse;
 using System.Net.NetworkInformation;
-using System.Threading.Tasks;
 using System.Net;
 
 public class ParseLeaderboards : MonoBehaviour
