@@ -11,7 +11,7 @@ public abstract class UIScaler : MonoBehaviour
 	{
 		get
 		{
-			if(!(bool)_instance)
+			if(!_instance)
 			{ 
 				_instance = FindObjectOfType(typeof(UIScaler)) as UIScaler;
 			}
