@@ -26,7 +26,7 @@ public abstract class UIScaler : MonoBehaviour
 			// Zero means "not yet computed", so the factor is worked out lazily on first read.
 			if(scaleAmount==0)
 			{
-				CalcualteScaleAmount();
+				CalculateScaleAmount();
 			}
 			return scaleAmount;
 		}
@@ -42,7 +42,7 @@ public abstract class UIScaler : MonoBehaviour
 		}
 	}
 	
-	static void CalcualteScaleAmount()
+	static void CalculateScaleAmount()
 	{
 		// Reserves 72 pixels of screen height. For example, on a 1920-pixel-high screen the factor
 		// is 1 - 72/1920 = 0.9625.
