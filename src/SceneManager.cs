@@ -53,13 +53,13 @@ public class SceneManager
 			showBanner=true;
 		}
 
-		// Compares with the previous scene before it is overwritten, so an interstitial shows when
+		// Compares with the previous scene before it is overwritten, so a loading tip shows when
 		// entering or leaving GameScene.
-		bool showInterestial = (sceneName == "GameScene" || SceneManager.sceneName == "GameScene");
+		bool showTips = (sceneName == "GameScene" || SceneManager.sceneName == "GameScene");
 
 		SceneManager.sceneName = sceneName;
 
-		MainStatic.instance.loading.TurnOn(_ActuallyLoadScene, showInterestial);
+		MainStatic.instance.loading.TurnOn(_ActuallyLoadScene, showTips);
 	}
 
 	static bool showBanner;
