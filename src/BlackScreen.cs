@@ -19,7 +19,7 @@ public class BlackScreen : MonoBehaviour {
     private float targetAlpha;
     private float time;
 
-    private bool isChaningAlpha;
+    private bool isChangingAlpha;
 
 
     // change alpha start here
@@ -32,7 +32,7 @@ public class BlackScreen : MonoBehaviour {
         _SetImageAlpha(0);
         startAlpha = 0;
         targetAlpha = 1;
-        isChaningAlpha = true;
+        isChangingAlpha = true;
 
         myGameObject.SetActive(true);
     }
@@ -54,7 +54,7 @@ public class BlackScreen : MonoBehaviour {
         _SetImageAlpha(1);
         startAlpha = 1;
         targetAlpha = 0;
-        isChaningAlpha = true;
+        isChangingAlpha = true;
 
         myGameObject.SetActive(true);
     }
@@ -65,7 +65,7 @@ public class BlackScreen : MonoBehaviour {
 
 
 	void Update () {
-        if (isChaningAlpha) {
+        if (isChangingAlpha) {
 
             // Unscaled, so a fade also runs while the game is paused (a restart from the pause panel).
             time += Time.unscaledDeltaTime;
@@ -74,7 +74,7 @@ public class BlackScreen : MonoBehaviour {
             float t = time / duration;
             
             if (t >= 1) {
-                isChaningAlpha = false;
+                isChangingAlpha = false;
                 _SetImageAlpha(targetAlpha);
 
                 // The callback is optional; a null one only ends the fade.
