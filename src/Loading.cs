@@ -23,7 +23,7 @@ public class Loading : MonoBehaviour {
     public GameObject redLightGameObject;
     public GameObject greenLightGameObject;
 
-    private Action doneMtehod;
+    private Action doneMethod;
 
     private DateTime tipShowTime;
     private bool showTips;
@@ -31,14 +31,14 @@ public class Loading : MonoBehaviour {
 
 
     /// <summary>
-    /// doneMtehod is shared by TurnOn and TurnOff, so each call replaces the pending callback.
+    /// doneMethod is shared by TurnOn and TurnOff, so each call replaces the pending callback.
     /// </summary>
-    public void TurnOn(Action doneMtehod, bool showTips)
+    public void TurnOn(Action doneMethod, bool showTips)
     {
         tipsRootGameObject.SetActive(false);
 
         this.showTips = showTips;
-        this.doneMtehod = doneMtehod;
+        this.doneMethod = doneMethod;
 
         redLightGameObject.SetActive(true);
         greenLightGameObject.SetActive(false);
@@ -66,9 +66,9 @@ public class Loading : MonoBehaviour {
             _ShowTip();
         }
 
-        if (doneMtehod != null)
+        if (doneMethod != null)
         {
-            doneMtehod();
+            doneMethod();
         }
     }
     /// <summary>
@@ -95,9 +95,9 @@ public class Loading : MonoBehaviour {
     }
 
 
-    public void TurnOff(Action doneMtehod = null)
+    public void TurnOff(Action doneMethod = null)
     {
-        this.doneMtehod = doneMtehod;
+        this.doneMethod = doneMethod;
 
         if (showTips)
         { // check minimum show time
@@ -151,9 +151,9 @@ public class Loading : MonoBehaviour {
         // callback runs.
         blackScreen.TurnOffImmediately();
 
-        if (doneMtehod != null)
+        if (doneMethod != null)
         {
-            doneMtehod();
+            doneMethod();
         }
     }
 
