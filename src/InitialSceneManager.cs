@@ -7,13 +7,13 @@ public class InitialSceneManager : MonoBehaviour {
 
     void Awake() {
         
-        StartCoroutine(LoadMenuScene());
+        StartCoroutine(LoadSelectGameModeScene());
     }
 	/// <summary>
 	/// Waits one second, then loads the mode-select scene only when no MainStatic exists, because
 	/// MainStatic's own Awake already loads the default scene.
 	/// </summary>
-	private IEnumerator LoadMenuScene () {
+	private IEnumerator LoadSelectGameModeScene () {
 
         yield return new WaitForSeconds(1);
 
